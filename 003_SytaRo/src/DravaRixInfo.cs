@@ -53,7 +53,7 @@ namespace SytaRo
 			tmp = s.IndexOf("LicString");
 			if (tmp >= 0)
 			{
-				Array.Copy(MyBytes, tmp + 5, ls, 0, 16);
+				Array.Copy(MyBytes, tmp + 10, ls, 0, 16);
 				LicString = ToStr(ls);
 			}
 

@@ -64,7 +64,7 @@ namespace MagBuffer
 			int l21 = c22 - c21;
 			int l3 = c3 - c22;
 			Array.Copy (MagData,c1,Track1,0,l1+1);
-			Array.Copy (MagData,c21+1,Track2,0,l21);
+			Array.Copy (MagData,c21,Track2,0,l21+1);
 			Array.Copy (MagData,c22+1,Track3,0,l3);
 
 			
