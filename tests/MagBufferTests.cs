@@ -34,9 +34,14 @@ namespace Tests
 
             Assert.Equal(0, Divider.Divide3(buffer));
 
-            Assert.Equal("%B1^DOE/JOHN^?;", Text(Divider.Track1));
+            Assert.Equal("%B1^DOE/JOHN^?", Text(Divider.Track1));
             Assert.Equal(";6360141234=2712?", Text(Divider.Track2));
             Assert.Equal("%!!32801?", Text(Divider.Track3));
+
+            // A card without track 3 still gives its first two tracks.
+            Assert.Equal(0, Divider.Divide3(Encoding.ASCII.GetBytes("%B1^DOE/JOHN^?;6360141234=2712?")));
+            Assert.Equal(";6360141234=2712?", Text(Divider.Track2));
+            Assert.Equal("", Text(Divider.Track3));
         }
 
         [Fact]
@@ -99,6 +104,14 @@ namespace Tests
             Assert.Equal("20270720", Magstripe.expP_DL);
             Assert.Equal("1980", Magstripe.dobyearP_DL);
             Assert.Equal("0720", Magstripe.BirthMonthDay);
+        }
+
+        [Fact]
+        public void ParseIowaTrackTwo_LicenceUnder11Digits_Returns1()
+        {
+            string track = ";636018123456=270719800720?";
+
+            Assert.Equal(1, Magstripe.ParseIowaTrackTwo(Track(track), track));
         }
 
         [Fact]

@@ -341,7 +341,7 @@ namespace PDFDLL
                 }
                 else if (State_DL.Equals(Bootstrap.StringTable.Get(45807821 ^ 45807709)))
                 {
-                    if (((dobBuffer[0] != 49) || (dobBuffer[1] != 57)) && ((dobBuffer[0] != 50) || (dobBuffer[1] != 48)) && ReorderMonthDayDate(expBuffer, expBuffer) != 0)
+                    if (((expBuffer[0] != 49) || (expBuffer[1] != 57)) && ((expBuffer[0] != 50) || (expBuffer[1] != 48)) && ReorderMonthDayDate(expBuffer, expBuffer) != 0)
                     {
                         Problem |= 512;
                     }
@@ -393,7 +393,7 @@ namespace PDFDLL
                 if (nameSeparator == ' ')
                 {
                     string nameText = ToTrimmedString(nameBuffer);
-                    for (i = 0; i < nameBuffer.Length; i++)
+                    for (i = 0; i < nameBuffer.Length - 1; i++)
                     {
                         if ((nameBuffer[i] == 32) && (nameBuffer[i + 1] == 32)) /* look for two spaces in a row */
                         {
@@ -408,7 +408,7 @@ namespace PDFDLL
                 if (nameSeparator == ',')
                 {
                     string commaText = ToTrimmedString(nameBuffer);
-                    for (i = 0; i < nameBuffer.Length; i++)
+                    for (i = 0; i < nameBuffer.Length - 1; i++)
                     {
                         if ((nameBuffer[i] == 44) && (nameBuffer[i + 1] == 44)) /* look for two commas in a row */
                         {
@@ -696,6 +696,10 @@ namespace PDFDLL
                     {
                         string rawName = ToRawString(nameBuffer);
                         int splitPos = rawName.IndexOf(Bootstrap.StringTable.Get(434094870 ^ 434094748));
+                        if (splitPos == -1) /* no separator: the whole name is the last name */
+                        {
+                            splitPos = rawName.Length;
+                        }
                         Last_DL = rawName.Substring(0, splitPos);
                         First_DL = rawName.Substring(splitPos, (rawName.Length - splitPos));
                         First_DL = First_DL.TrimStart();
@@ -2064,7 +2068,7 @@ namespace PDFDLL
             if (found != -1)
             {
                 restPos = found;
-                Array.Copy(data, classPos + 3, classBytes, 0, restPos - (classPos + 3));
+                Array.Copy(data, classPos + 3, classBytes, 0, Math.Clamp(restPos - (classPos + 3), 0, classBytes.Length));
                 Class_DL = ToTrimmedString(classBytes);
             }
 
@@ -2073,7 +2077,7 @@ namespace PDFDLL
             if (found != -1)
             {
                 endrPos = found;
-                Array.Copy(data, restPos + 3, restBytes, 0, endrPos - (restPos + 3));
+                Array.Copy(data, restPos + 3, restBytes, 0, Math.Clamp(endrPos - (restPos + 3), 0, restBytes.Length));
                 Rest_DL = ToTrimmedString(restBytes);
             }
 
@@ -2082,7 +2086,7 @@ namespace PDFDLL
             if (found != -1)
             {
                 expPos = found;
-                Array.Copy(data, endrPos + 3, endrBytes, 0, expPos - (endrPos + 3));
+                Array.Copy(data, endrPos + 3, endrBytes, 0, Math.Clamp(expPos - (endrPos + 3), 0, endrBytes.Length));
                 Endr_DL = ToTrimmedString(endrBytes);
             }
 
@@ -2091,7 +2095,7 @@ namespace PDFDLL
             if (found != -1)
             {
                 lastPos = found;
-                Array.Copy(data, expPos + 3, expBuffer, 0, lastPos - (expPos + 3));
+                Array.Copy(data, expPos + 3, expBuffer, 0, Math.Clamp(lastPos - (expPos + 3), 0, expBuffer.Length));
             }
 
             found = text.IndexOf(Bootstrap.StringTable.Get(1805774800 ^ 1805773794), lastPos + 1);
@@ -2099,7 +2103,7 @@ namespace PDFDLL
             if (found != -1)
             {
                 firstPos = found;
-                Array.Copy(data, lastPos + 3, lastBytes, 0, firstPos - (lastPos + 3));
+                Array.Copy(data, lastPos + 3, lastBytes, 0, Math.Clamp(firstPos - (lastPos + 3), 0, lastBytes.Length));
                 Last_DL = ToTrimmedString(lastBytes);
             }
 
@@ -2108,7 +2112,7 @@ namespace PDFDLL
             if (found != -1)
             {
                 titlePos = found;
-                Array.Copy(data, firstPos + 3, firstBytes, 0, titlePos - (firstPos + 3));
+                Array.Copy(data, firstPos + 3, firstBytes, 0, Math.Clamp(titlePos - (firstPos + 3), 0, firstBytes.Length));
                 First_DL = ToTrimmedString(firstBytes);
             }
 
@@ -2117,7 +2121,7 @@ namespace PDFDLL
             if (found != -1)
             {
                 skipPos = found;
-                Array.Copy(data, titlePos + 3, titleBytes, 0, skipPos - (titlePos + 3));
+                Array.Copy(data, titlePos + 3, titleBytes, 0, Math.Clamp(skipPos - (titlePos + 3), 0, titleBytes.Length));
                 Title_DL = ToTrimmedString(titleBytes);
             }
 
@@ -2133,7 +2137,7 @@ namespace PDFDLL
             if (found != -1)
             {
                 sexPos = found;
-                Array.Copy(data, dobPos + 3, dobBuffer, 0, sexPos - (dobPos + 3));
+                Array.Copy(data, dobPos + 3, dobBuffer, 0, Math.Clamp(sexPos - (dobPos + 3), 0, dobBuffer.Length));
                 ToTrimmedString(dobBuffer);
             }
 
@@ -2142,7 +2146,7 @@ namespace PDFDLL
             if (found != -1)
             {
                 heightPos = found;
-                Array.Copy(data, sexPos + 3, sexBytes, 0, heightPos - (sexPos + 3));
+                Array.Copy(data, sexPos + 3, sexBytes, 0, Math.Clamp(heightPos - (sexPos + 3), 0, sexBytes.Length));
                 Sex_DL = ToTrimmedString(sexBytes);
                 if (Sex_DL.StartsWith(Bootstrap.StringTable.Get(2774420 ^ 2774454)))
                 {
@@ -2159,7 +2163,7 @@ namespace PDFDLL
             if (found != -1)
             {
                 weightPos = found;
-                Array.Copy(data, heightPos + 3, heightBytes, 0, weightPos - (heightPos + 3));
+                Array.Copy(data, heightPos + 3, heightBytes, 0, Math.Clamp(weightPos - (heightPos + 3), 0, heightBytes.Length));
                 Height_DL = ToTrimmedString(heightBytes);
             }
 
@@ -2168,7 +2172,7 @@ namespace PDFDLL
             if (found != -1)
             {
                 addrPos = found;
-                Array.Copy(data, weightPos + 3, weightBytes, 0, addrPos - (weightPos + 3));
+                Array.Copy(data, weightPos + 3, weightBytes, 0, Math.Clamp(addrPos - (weightPos + 3), 0, weightBytes.Length));
                 Wt_DL = ToTrimmedString(weightBytes);
                 if (Wt_DL == Bootstrap.StringTable.Get(-498230870 ^ -498230904))
                 {
@@ -2221,7 +2225,7 @@ namespace PDFDLL
             if (found != -1)
             {
                 cityPos = found;
-                Array.Copy(data, addrPos + 3, addrBytes, 0, cityPos - (addrPos + 3));
+                Array.Copy(data, addrPos + 3, addrBytes, 0, Math.Clamp(cityPos - (addrPos + 3), 0, addrBytes.Length));
                 Addr_DL = ToTrimmedString(addrBytes);
             }
 
@@ -2230,7 +2234,7 @@ namespace PDFDLL
             if (found != -1)
             {
                 statePos = found;
-                Array.Copy(data, cityPos + 3, cityBytes, 0, statePos - (cityPos + 3));
+                Array.Copy(data, cityPos + 3, cityBytes, 0, Math.Clamp(statePos - (cityPos + 3), 0, cityBytes.Length));
                 City_DL = ToTrimmedString(cityBytes);
             }
 
@@ -2246,7 +2250,7 @@ namespace PDFDLL
             if (found != -1)
             {
                 dlPos = found;
-                Array.Copy(data, zipPos + 3, zipBytes, 0, dlPos - (zipPos + 3));
+                Array.Copy(data, zipPos + 3, zipBytes, 0, Math.Clamp(dlPos - (zipPos + 3), 0, zipBytes.Length));
                 Zip_DL = ToTrimmedString(zipBytes);
             }
 
@@ -2255,7 +2259,7 @@ namespace PDFDLL
             if (found != -1)
             {
                 dlEndPos = found;
-                Array.Copy(data, dlPos + 3, dlBytes, 0, dlEndPos - (dlPos + 3));
+                Array.Copy(data, dlPos + 3, dlBytes, 0, Math.Clamp(dlEndPos - (dlPos + 3), 0, dlBytes.Length));
                 Dl_DL = ToTrimmedString(dlBytes);
             }
 
@@ -2278,7 +2282,11 @@ namespace PDFDLL
                 int start = text.IndexOf(Bootstrap.StringTable.Get(1850790212 ^ 1850791124));
                 start = start + 6;
                 int end = text.IndexOf(lineEnd, start);
-                Array.Copy(data, start, lastBytes, 0, (end - start));
+                if (end == -1) /* no line end: the field runs to the end of the text */
+                {
+                    end = text.Length;
+                }
+                Array.Copy(data, start, lastBytes, 0, Math.Clamp(end - start, 0, lastBytes.Length));
                 Last_DL = ToTrimmedString(lastBytes);
             }
             else
@@ -2294,7 +2302,11 @@ namespace PDFDLL
                 int start = text.IndexOf(Bootstrap.StringTable.Get(1850790212 ^ 1850791140));
                 start = start + 6;
                 int end = text.IndexOf(lineEnd, start);
-                Array.Copy(data, start, firstBytes, 0, (end - start));
+                if (end == -1) /* no line end: the field runs to the end of the text */
+                {
+                    end = text.Length;
+                }
+                Array.Copy(data, start, firstBytes, 0, Math.Clamp(end - start, 0, firstBytes.Length));
                 First_DL = ToTrimmedString(firstBytes);
             }
             else
@@ -2309,7 +2321,11 @@ namespace PDFDLL
             {
                 heightStart = heightStart + 3;
                 int end = text.IndexOf(lineEnd, heightStart);
-                Array.Copy(data, heightStart, heightBytes, 0, (end - heightStart));
+                if (end == -1) /* no line end: the field runs to the end of the text */
+                {
+                    end = text.Length;
+                }
+                Array.Copy(data, heightStart, heightBytes, 0, Math.Clamp(end - heightStart, 0, heightBytes.Length));
                 Height_DL = ToTrimmedString(heightBytes);
             }
             else
@@ -2323,7 +2339,11 @@ namespace PDFDLL
             {
                 eyeStart = eyeStart + 4;
                 int end = text.IndexOf(lineEnd, eyeStart);
-                Array.Copy(data, eyeStart, eyeBytes, 0, (end - eyeStart));
+                if (end == -1) /* no line end: the field runs to the end of the text */
+                {
+                    end = text.Length;
+                }
+                Array.Copy(data, eyeStart, eyeBytes, 0, Math.Clamp(end - eyeStart, 0, eyeBytes.Length));
                 Eye_DL = ToTrimmedString(eyeBytes);
             }
             else
@@ -2382,7 +2402,11 @@ namespace PDFDLL
             {
                 int start = found + 6;
                 int end = text.IndexOf(lineEnd, start);
-                Array.Copy(data, start, expBuffer, 0, (end - start));
+                if (end == -1) /* no line end: the field runs to the end of the text */
+                {
+                    end = text.Length;
+                }
+                Array.Copy(data, start, expBuffer, 0, Math.Clamp(end - start, 0, expBuffer.Length));
                 if (expBuffer[0] == 0x20)
                 {
                     expBuffer[0] = expBuffer[1];
@@ -2411,7 +2435,11 @@ namespace PDFDLL
             {
                 int start = found + 4;
                 int end = text.IndexOf(lineEnd, start);
-                Array.Copy(data, start, dobBuffer, 0, (end - start));
+                if (end == -1) /* no line end: the field runs to the end of the text */
+                {
+                    end = text.Length;
+                }
+                Array.Copy(data, start, dobBuffer, 0, Math.Clamp(end - start, 0, dobBuffer.Length));
                 if (dobBuffer[0] == 0x20)
                 {
                     dobBuffer[0] = dobBuffer[1];
@@ -2439,7 +2467,11 @@ namespace PDFDLL
             {
                 int start = found + 6;
                 int end = text.IndexOf(lineEnd, start);
-                Array.Copy(data, start, dlBytes, 0, (end - start));
+                if (end == -1) /* no line end: the field runs to the end of the text */
+                {
+                    end = text.Length;
+                }
+                Array.Copy(data, start, dlBytes, 0, Math.Clamp(end - start, 0, dlBytes.Length));
                 if (dlBytes[0] == 0x20)
                 {
                     dlBytes[0] = dlBytes[1];
@@ -2742,26 +2774,33 @@ namespace PDFDLL
             work[3] = data[64];
             work[4] = NullTerminator;
             decoded = DecodeBase32(work);
-
-            days = decoded - 328716L;
-            DateTime dobDate = DateTime.FromOADate(days);
-            year = dobDate.Year;
-            month = dobDate.Month;
-            day = dobDate.Day;
-
-            string monthText = month.ToString();
-            string dayText = day.ToString();
-            if (monthText.Length < 2)
+            /* DecodeBase32 gives 0 for text that is not base-32; a value under 328716 is no date */
+            if (decoded >= 328716L)
             {
-                monthText = Bootstrap.StringTable.Get(330097552 ^ 500208124 ^ 243037352) + monthText;
+                days = decoded - 328716L;
+                DateTime dobDate = DateTime.FromOADate(days);
+                year = dobDate.Year;
+                month = dobDate.Month;
+                day = dobDate.Day;
+
+                string monthText = month.ToString();
+                string dayText = day.ToString();
+                if (monthText.Length < 2)
+                {
+                    monthText = Bootstrap.StringTable.Get(330097552 ^ 500208124 ^ 243037352) + monthText;
+                }
+                if (dayText.Length < 2)
+                {
+                    dayText = Bootstrap.StringTable.Get(unchecked(-774371587 + 2000004736) ^ 1225632697) + dayText;
+                }
+                string dobText = year.ToString() + monthText + dayText;
+                work = ToBytes(dobText);
+                Array.Copy(work, dobBuffer, 8);
             }
-            if (dayText.Length < 2)
+            else
             {
-                dayText = Bootstrap.StringTable.Get(unchecked(-774371587 + 2000004736) ^ 1225632697) + dayText;
+                Problem |= 1024;
             }
-            string dobText = year.ToString() + monthText + dayText;
-            work = ToBytes(dobText);
-            Array.Copy(work, dobBuffer, 8);
             expBuffer[0] = NullTerminator;
 
             work[0] = data[83];
@@ -2771,6 +2810,11 @@ namespace PDFDLL
             work[4] = NullTerminator;
 
             decoded = DecodeBase32(work);
+            if (decoded < 328716L)
+            {
+                Problem |= 512;
+                return (Problem);
+            }
 
             days = decoded - 328716;
             DateTime expDate = DateTime.FromOADate(days);
@@ -2855,6 +2899,10 @@ namespace PDFDLL
             }
 
             int nameStart = found;
+            if (nameStart == -1) /* no '^': the name starts where the city window ends */
+            {
+                nameStart = 15;
+            }
             nameLength = 35;
             if (data[nameStart] == 94)
             {
@@ -3117,7 +3165,7 @@ namespace PDFDLL
                 }
                 City_DL = ToTrimmedString(cityBytes);
             }
-            if (found == 16)
+            if (found == 15)
             {
                 int cityStart = text.IndexOf(City_DL, found + 1);
                 int cityEnd = text.IndexOf(Bootstrap.StringTable.Get(-318749299 ^ -318749329), found + 1);
@@ -3136,6 +3184,10 @@ namespace PDFDLL
             }
 
             int nameStart = found;
+            if (nameStart == -1) /* no '^': the name starts where the city window ends */
+            {
+                nameStart = 15;
+            }
             nameLength = 35;
             if (data[nameStart] == 94)
             {
@@ -3567,7 +3619,7 @@ namespace PDFDLL
             k = 0;
             partStart = 0;
             string nameText = ToTrimmedString(data);
-            for (i = 0; i <= nameText.Length; i++)
+            for (i = 0; i <= nameText.Length && i < data.Length; i++)
             {
                 if (data[i] != separator)
                 {

@@ -63,16 +63,18 @@ namespace MagBuffer
 			int l1 = c21 - c1;
 			int l21 = c22 - c21;
 			int l3 = c3 - c22;
-			Array.Copy (MagData,c1,Track1,0,l1+1);
+			Array.Copy (MagData,c1,Track1,0,l1);
 			Array.Copy (MagData,c21,Track2,0,l21+1);
-			Array.Copy (MagData,c22+1,Track3,0,l3);
+			// A card without track 3 has no '?' after track 2's, and Track3 stays empty.
+			if (c3 != -1)
+				Array.Copy (MagData,c22+1,Track3,0,l3);
 
 			
 			return 0;
 			}
 			catch
 			{
-				// Reached on null input, a missing sentinel, or a track over 105 bytes.
+				// Reached on null input, a missing track-1 or track-2 sentinel, or a track over 105 bytes.
 				return -1;
 			}
 		}

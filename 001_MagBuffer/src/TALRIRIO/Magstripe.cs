@@ -21,8 +21,8 @@ namespace TALRIRIO
 
         /// <summary>
         /// Status shared by every parser. Each Parse* method sets it to 0 on entry and leaves its
-        /// own return value in it. ParseDL ORs in 1 for a failed track 1, 2 for track 2 and 4 for
-        /// track 3, and masks the result with 14 before returning.
+        /// own return value in it. ParseDL collects 1 for a failed track 1, 2 for track 2 and 4 for
+        /// track 3 apart from it, and leaves them here masked with 14 when it returns.
         /// </summary>
         public static int Problem = 0;
 
@@ -241,18 +241,18 @@ namespace TALRIRIO
 
             // The issuer prefix picks the layout. These are separate ifs, not else-ifs, so if two
             // prefixes both match, both layouts run and the later one's fields win. In each branch
-            // a track-1 failure adds bit 1, track 2 adds bit 2 and track 3 adds bit 4. The Parse*
-            // method has already left its own result in Problem, so the OR adds the bit to that
-            // result, not to the bits from earlier calls.
+            // a track-1 failure adds bit 1, track 2 adds bit 2 and track 3 adds bit 4. The bits are
+            // kept in failedTracks, because every Parse* method sets Problem to its own result.
+            int failedTracks = 0;
             if (track2Text.StartsWith(StringTable.Get(1049324740 >> 4 ^ 65582796)))
             {
                 if (ParseTrack1SlashName(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 if (ParseTrack2DateBasedNumber(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
                 else
                 {
@@ -265,11 +265,11 @@ namespace TALRIRIO
             {
                 if (ParseTrack1SlashName(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 if (ParseTrack2DateBasedNumber(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
                 else
                 {
@@ -280,11 +280,11 @@ namespace TALRIRIO
             {
                 if (ParseAamvaTrack1(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 if (ParseAamvaTrack2(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
                 else
                 {
@@ -292,18 +292,18 @@ namespace TALRIRIO
                 }
                 if (ParseAamvaTrack3(track3Bytes) == 1)
                 {
-                    Problem |= 4;
+                    failedTracks |= 4;
                 }
             }
             if (track2Text.StartsWith(StringTable.Get(-1939045067 ^ 237062003 ^ -2108833168)))
             {
                 if (ParseAamvaTrack1(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 if (ParseAamvaTrack2(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
                 else
                 {
@@ -311,18 +311,18 @@ namespace TALRIRIO
                 }
                 if (ParseAamvaTrack3(track3Bytes) == 1)
                 {
-                    Problem |= 4;
+                    failedTracks |= 4;
                 }
             }
             if (track2Text.StartsWith(StringTable.Get(182095538 ^ 182095586)))
             {
                 if (ParseAamvaTrack1(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 if (ParseAamvaTrack2(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
                 else
                 {
@@ -330,18 +330,18 @@ namespace TALRIRIO
                 }
                 if (ParseAamvaTrack3(track3Bytes) == 1)
                 {
-                    Problem |= 4;
+                    failedTracks |= 4;
                 }
             }
             if (track2Text.StartsWith(StringTable.Get(-618808228 ^ -618808266)))
             {
                 if (ParseTrack1FirstNameFirst(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 if (ParseAamvaTrack2(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
                 else
                 {
@@ -349,18 +349,18 @@ namespace TALRIRIO
                 }
                 if (ParseAamvaTrack3(track3Bytes) == 1)
                 {
-                    Problem |= 4;
+                    failedTracks |= 4;
                 }
             }
             if (track2Text.StartsWith(StringTable.Get(-523980956 ^ -523980832)))
             {
                 if (ParseAamvaTrack1(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 if (ParseAamvaTrack2(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
                 else
                 {
@@ -368,18 +368,18 @@ namespace TALRIRIO
                 }
                 if (ParseAamvaTrack3(track3Bytes) == 1)
                 {
-                    Problem |= 4;
+                    failedTracks |= 4;
                 }
             }
             if (track2Text.StartsWith(StringTable.Get(unchecked(1066707993 + 957757598) ^ 2024465449)))
             {
                 if (ParseTrack1FixedWidth(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 if (ParseTrack2FixedWidth(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
                 else
                 {
@@ -387,18 +387,18 @@ namespace TALRIRIO
                 }
                 if (ParseAamvaTrack3(track3Bytes) == 1)
                 {
-                    Problem |= 4;
+                    failedTracks |= 4;
                 }
             }
             if (track2Text.StartsWith(StringTable.Get(880560576 ^ -1759668569 ^ -1553866785)))
             {
                 if (ParseTrack1LastNameFirst(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 if (ParseAamvaTrack2(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
                 else
                 {
@@ -406,18 +406,18 @@ namespace TALRIRIO
                 }
                 if (ParseAamvaTrack3(track3Bytes) == 1)
                 {
-                    Problem |= 4;
+                    failedTracks |= 4;
                 }
             }
             if (track2Text.StartsWith(StringTable.Get(unchecked(-(1528679112)) ^ -1528678934)))
             {
                 if (ParseTrack1FirstNameFirst(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 if (ParseAamvaTrack2(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
                 else
                 {
@@ -425,66 +425,64 @@ namespace TALRIRIO
                 }
                 if (ParseAamvaTrack3(track3Bytes) == 1)
                 {
-                    Problem |= 4;
+                    failedTracks |= 4;
                 }
             }
             if (track2Text.StartsWith(StringTable.Get(-592290743 >> 5 ^ -18509298)))
             {
                 if (ParseTrack1Compacted(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 if (ParseTrack2AfterSeparator(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
                 else
                 {
                     stateP_DL = StringTable.Get(unchecked(-1506233037 + 1176026497) ^ -330206646);
                 }
                 // If ParseTrack2AfterSeparator left no four-digit birth year, which happens on a
-                // missing '=' or a bad expiry year, Problem is reset and both tracks are parsed
+                // missing '=' or a bad expiry year, the bits are reset and both tracks are parsed
                 // again with the AAMVA layout. The state is then set whether or not that second
                 // pass succeeds.
                 if (dobyearP_DL.Length < 4)
                 {
-                    Problem = 0;
+                    failedTracks = 0;
                     if (ParseAamvaTrack1(track1Bytes) == 1)
                     {
-                        Problem |= 1;
+                        failedTracks |= 1;
                     }
                     if (ParseAamvaTrack2(track2Bytes, track2Text) == 1)
                     {
-                        Problem |= 2;
+                        failedTracks |= 2;
                     }
                     stateP_DL = StringTable.Get(unchecked(-733873277 + -1850961750) ^ 1710132435);
                 }
                 if (ParseAamvaTrack3(track3Bytes) == 1)
                 {
-                    Problem |= 4;
+                    failedTracks |= 4;
                 }
             }
             if (track2Text.StartsWith(StringTable.Get(-388924627 ^ -388924885)))
             {
                 if (ParseTrack1Tabbed(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 if (ParseTrack2WithSuffix(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
                 if (ParseAamvaTrack3(track3Bytes) == 1)
                 {
-                    Problem |= 4;
+                    failedTracks |= 4;
                 }
-                // ParseAamvaTrack3 rewrites Problem to 0 or 1, so Problem is above 4 here only
-                // when that call returned 1 and bit 4 was added. In that case track 3 is read
-                // again with the ParseFLTrack3 layout, and its 0 or 1 replaces Problem, including
-                // bits 1 and 2.
-                if (Problem > 4)
+                // When ParseAamvaTrack3 failed, track 3 is read again with the ParseFLTrack3 layout,
+                // and bit 4 is dropped if that succeeds.
+                if ((failedTracks & 4) == 4 && ParseFLTrack3(track3Bytes) == 0)
                 {
-                    Problem = ParseFLTrack3(track3Bytes);
+                    failedTracks &= ~4;
                 }
                 // In this branch the state is set whatever the parsers returned.
                 stateP_DL = StringTable.Get(unchecked(-(-779335168)) ^ 779335448);
@@ -493,11 +491,11 @@ namespace TALRIRIO
             {
                 if (ParseTrack1CommaName(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 if (ParseTrack2WithCheckDigits(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
                 else
                 {
@@ -505,18 +503,18 @@ namespace TALRIRIO
                 }
                 if (ParseAamvaTrack3(track3Bytes) == 1)
                 {
-                    Problem |= 4;
+                    failedTracks |= 4;
                 }
             }
             if (track2Text.StartsWith(StringTable.Get(1346052766 ^ 1346053028)))
             {
                 if (ParseAamvaTrack1(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 if (ParseAamvaTrack2(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
                 else
                 {
@@ -524,18 +522,18 @@ namespace TALRIRIO
                 }
                 if (ParseAamvaTrack3(track3Bytes) == 1)
                 {
-                    Problem |= 4;
+                    failedTracks |= 4;
                 }
             }
             if (track2Text.StartsWith(StringTable.Get(unchecked(-(1276704551)) ^ -1276704371)))
             {
                 if (ParseTrack1Mixed(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 if (ParseAAMVA_DL2AlphaTrackTwo(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
                 else
                 {
@@ -543,18 +541,18 @@ namespace TALRIRIO
                 }
                 if (ParseAamvaTrack3(track3Bytes) == 1)
                 {
-                    Problem |= 4;
+                    failedTracks |= 4;
                 }
             }
             if (track2Text.StartsWith(StringTable.Get(2124132286 >> 4 ^ 132758421)))
             {
                 if (ParseTrack1LastNameFirst(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 if (ParseAamvaTrack2(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
                 else
                 {
@@ -562,18 +560,18 @@ namespace TALRIRIO
                 }
                 if (ParseAamvaTrack3(track3Bytes) == 1)
                 {
-                    Problem |= 4;
+                    failedTracks |= 4;
                 }
             }
             if (track2Text.StartsWith(StringTable.Get(1122996519 ^ 1122996399)))
             {
                 if (ParseTrack1LongCity(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 if (ParseTrack2FixedDates(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
                 else
                 {
@@ -581,18 +579,18 @@ namespace TALRIRIO
                 }
                 if (ParseAamvaTrack3(track3Bytes) == 1)
                 {
-                    Problem |= 4;
+                    failedTracks |= 4;
                 }
             }
             if (track2Text.StartsWith(StringTable.Get(-404082423 ^ -404082517)))
             {
                 if (ParseAamvaTrack1(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 if (ParseIowaTrackTwo(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
                 else
                 {
@@ -600,18 +598,18 @@ namespace TALRIRIO
                 }
                 if (ParseAamvaTrack3(track3Bytes) == 1)
                 {
-                    Problem |= 4;
+                    failedTracks |= 4;
                 }
             }
             if (track2Text.StartsWith(StringTable.Get(1684575275 ^ 1684575639)))
             {
                 if (ParseAamvaTrack1(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 if (ParseAamvaTrack2(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
                 // The track-3 layout is chosen by the length of the track3 text: over 40 uses the
                 // AAMVA layout, 25 the short layout, and 29 or 32 the long layout, which checks
@@ -620,28 +618,28 @@ namespace TALRIRIO
                 {
                     if (ParseAamvaTrack3(track3Bytes) == 1)
                     {
-                        Problem |= 4;
+                        failedTracks |= 4;
                     }
                 }
                 else if (track3.Length == 25)
                 {
                     if (ParseCOTrack3Short(track3Bytes) == 1)
                     {
-                        Problem |= 4;
+                        failedTracks |= 4;
                     }
                 }
                 else if (track3.Length == 29 || track3.Length == 32)
                 {
                     if (ParseCOTrack3Long(track3Bytes) == 1)
                     {
-                        Problem |= 4;
+                        failedTracks |= 4;
                     }
                 }
                 else
                 {
                     // Any other length adds bit 4 without parsing, so the physical fields stay
                     // empty.
-                    Problem |= 4;
+                    failedTracks |= 4;
                 }
                 // Set even when the parsers above failed.
                 stateP_DL = StringTable.Get(-1676279930 ^ -1676280248);
@@ -650,11 +648,11 @@ namespace TALRIRIO
             {
                 if (ParseTrack1LastNameFirst(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 if (ParseAamvaTrack2(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
                 else
                 {
@@ -662,7 +660,7 @@ namespace TALRIRIO
                 }
                 if (ParseAamvaTrack3(track3Bytes) == 1)
                 {
-                    Problem |= 4;
+                    failedTracks |= 4;
                 }
                 // Drops the first character of the licence number parsed above. LicenseNumber must
                 // hold at least one character here.
@@ -672,11 +670,11 @@ namespace TALRIRIO
             {
                 if (ParseAamvaTrack1(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 if (ParseAamvaTrack2(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
                 else
                 {
@@ -684,18 +682,18 @@ namespace TALRIRIO
                 }
                 if (ParseAamvaTrack3(track3Bytes) == 1)
                 {
-                    Problem |= 4;
+                    failedTracks |= 4;
                 }
             }
             if (track2Text.StartsWith(StringTable.Get(-1415399739 >> 2 ^ -353849413)))
             {
                 if (ParseTrack1DollarName(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 if (ParseTrack2TwoLetterPrefix(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
                 else
                 {
@@ -703,18 +701,18 @@ namespace TALRIRIO
                 }
                 if (ParseAamvaTrack3(track3Bytes) == 1)
                 {
-                    Problem |= 4;
+                    failedTracks |= 4;
                 }
             }
             if (track2Text.StartsWith(StringTable.Get(-713089160 ^ -713089700)))
             {
                 if (ParseAamvaTrack1(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 if (ParseTrack2ZeroDates(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
                 else
                 {
@@ -722,22 +720,22 @@ namespace TALRIRIO
                 }
                 if (ParseAamvaTrack3(track3Bytes) == 1)
                 {
-                    Problem |= 4;
+                    failedTracks |= 4;
                 }
             }
             if (track2Text.StartsWith(StringTable.Get(1403101930 >> 1 ^ 701551435)))
             {
                 if (ParseTrack1Alternate(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 if (ParseAamvaTrack2(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
                 if (ParseAamvaTrack3(track3Bytes) == 1)
                 {
-                    Problem |= 4;
+                    failedTracks |= 4;
                 }
                 // In this branch the state is set whatever the parsers returned.
                 stateP_DL = StringTable.Get(708292173 >> 5 ^ 22134562);
@@ -746,11 +744,11 @@ namespace TALRIRIO
             {
                 if (ParseAamvaTrack1(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 if (ParseTrack2AlphaPrefix(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
                 else
                 {
@@ -758,18 +756,18 @@ namespace TALRIRIO
                 }
                 if (ParseAamvaTrack3(track3Bytes) == 1)
                 {
-                    Problem |= 4;
+                    failedTracks |= 4;
                 }
             }
             if (track2Text.StartsWith(StringTable.Get(-1352683654 ^ -1352684280)))
             {
                 if (ParseAamvaTrack1(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 if (ParseAamvaTrack2(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
                 else
                 {
@@ -777,18 +775,18 @@ namespace TALRIRIO
                 }
                 if (ParseAamvaTrack3(track3Bytes) == 1)
                 {
-                    Problem |= 4;
+                    failedTracks |= 4;
                 }
             }
             if (track2Text.StartsWith(StringTable.Get(-404082423 ^ -404081787)))
             {
                 if (ParseTrack1LongCity(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 if (ParseAamvaTrack2(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
                 else
                 {
@@ -796,18 +794,18 @@ namespace TALRIRIO
                 }
                 if (ParseTrack3Numeric(track3Bytes) == 1)
                 {
-                    Problem |= 4;
+                    failedTracks |= 4;
                 }
             }
             if (track2Text.StartsWith(StringTable.Get(-1442743233 ^ -796105016 ^ 2056067153)))
             {
                 if (ParseAamvaTrack1(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 if (ParseAamvaTrack2(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
                 else
                 {
@@ -815,18 +813,18 @@ namespace TALRIRIO
                 }
                 if (ParseAamvaTrack3(track3Bytes) == 1)
                 {
-                    Problem |= 4;
+                    failedTracks |= 4;
                 }
             }
             if (track2Text.StartsWith(StringTable.Get(~1647114306 ^ -1647114883)))
             {
                 if (ParseTrack1DollarName(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 if (ParseTrack2AlphaPrefix(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
                 else
                 {
@@ -834,7 +832,7 @@ namespace TALRIRIO
                 }
                 if (ParseAamvaTrack3(track3Bytes) == 1)
                 {
-                    Problem |= 4;
+                    failedTracks |= 4;
                 }
             }
             if (track2Text.StartsWith(StringTable.Get(~-1208433116 ^ 1208433409)))
@@ -843,7 +841,7 @@ namespace TALRIRIO
                 // stay empty.
                 if (ParseTrack2TrailingLetter(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
                 else
                 {
@@ -854,11 +852,11 @@ namespace TALRIRIO
             {
                 if (ParseTrack1Alternate(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 if (ParseTrack2VariableLetter(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
                 // The state is set before track 3 is dispatched and whatever the track-2 result
                 // was.
@@ -869,37 +867,37 @@ namespace TALRIRIO
                 {
                     if (ParseAamvaTrack3(track3Bytes) == 1)
                     {
-                        Problem |= 4;
+                        failedTracks |= 4;
                     }
                 }
                 else if (track3.Length == 29)
                 {
                     if (ParseMNTrack3Long(track3Bytes) == 1)
                     {
-                        Problem |= 4;
+                        failedTracks |= 4;
                     }
                 }
                 else if (track3.Length == 25)
                 {
                     if (ParseMNTrack3Short(track3Bytes) == 1)
                     {
-                        Problem |= 4;
+                        failedTracks |= 4;
                     }
                 }
                 else
                 {
-                    Problem |= 4;
+                    failedTracks |= 4;
                 }
             }
             if (track2Text.StartsWith(StringTable.Get(-1442743233 ^ -796105016 ^ 2056067577)))
             {
                 if (ParseAamvaTrack1(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 if (ParseAamvaTrack2(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
                 else
                 {
@@ -907,35 +905,35 @@ namespace TALRIRIO
                 }
                 if (ParseAamvaTrack3(track3Bytes) == 1)
                 {
-                    Problem |= 4;
+                    failedTracks |= 4;
                 }
             }
             if (track2Text.StartsWith(StringTable.Get(-1829835585 ^ -1829834857)))
             {
                 if (ParseAamvaTrack1(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 // The state is set before the track-2 parse and does not depend on its result.
                 stateP_DL = StringTable.Get(182095538 ^ 182095240);
                 if (ParseTrack2NoExpiry(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
                 if (ParseTrack3Numeric(track3Bytes) == 1)
                 {
-                    Problem |= 4;
+                    failedTracks |= 4;
                 }
             }
             if (track2Text.StartsWith(StringTable.Get(unchecked(-(470197223)) ^ -470196389)))
             {
                 if (ParseTrack1LastNameFirst(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 if (ParseAamvaTrack2(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
                 else
                 {
@@ -943,7 +941,7 @@ namespace TALRIRIO
                 }
                 if (ParseAamvaTrack3(track3Bytes) == 1)
                 {
-                    Problem |= 4;
+                    failedTracks |= 4;
                 }
             }
             if (track2Text.StartsWith(StringTable.Get(-214300133 ^ -214300345)))
@@ -952,11 +950,11 @@ namespace TALRIRIO
                 // separators.
                 if (ParseTrack1FixedPositions(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 if (ParseTrack2Short(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
                 else
                 {
@@ -964,18 +962,18 @@ namespace TALRIRIO
                 }
                 if (ParseTrack3FixedPositions(track3Bytes) == 1)
                 {
-                    Problem |= 4;
+                    failedTracks |= 4;
                 }
             }
             if (track2Text.StartsWith(StringTable.Get(-1999097471 ^ -1999097109)))
             {
                 if (ParseTrack1Compacted(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 if (ParseTrack2Offset(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
                 else
                 {
@@ -983,18 +981,18 @@ namespace TALRIRIO
                 }
                 if (ParseAamvaTrack3(track3Bytes) == 1)
                 {
-                    Problem |= 4;
+                    failedTracks |= 4;
                 }
             }
             if (track2Text.StartsWith(StringTable.Get(510610617 ^ 510611405)))
             {
                 if (ParseTrack1FirstNameFirst(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 if (ParseTrack2BirthBasedExpiry(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
                 else
                 {
@@ -1002,18 +1000,18 @@ namespace TALRIRIO
                 }
                 if (ParseAamvaTrack3(track3Bytes) == 1)
                 {
-                    Problem |= 4;
+                    failedTracks |= 4;
                 }
             }
             if (track2Text.StartsWith(StringTable.Get(485247731 ^ 485247349)))
             {
                 if (ParseTrack1LastNameFirst(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 if (ParseAamvaTrack2(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
                 else
                 {
@@ -1021,14 +1019,14 @@ namespace TALRIRIO
                 }
                 if (ParseAamvaTrack3(track3Bytes) == 1)
                 {
-                    Problem |= 4;
+                    failedTracks |= 4;
                 }
             }
             if (track2Text.StartsWith(StringTable.Get(-2015561334 ^ -2015561188)))
             {
                 if (ParseTrack1WithDates(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 // Only track 1 is parsed for this prefix. ParseTrack1WithDates also fills licence
                 // number, dates and sex, and the state is set whatever it returned.
@@ -1038,11 +1036,11 @@ namespace TALRIRIO
             {
                 if (ParseTrack1LastNameFirst(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 if (ParseAamvaTrack2(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
                 else
                 {
@@ -1050,7 +1048,7 @@ namespace TALRIRIO
                 }
                 if (ParseAamvaTrack3(track3Bytes) == 1)
                 {
-                    Problem |= 4;
+                    failedTracks |= 4;
                 }
             }
             if (track2Text.StartsWith(StringTable.Get(-1121995014 ^ -1121995464)))
@@ -1082,99 +1080,99 @@ namespace TALRIRIO
                 // above.
                 if (ParseCardTrack1(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 if (ParseCardTrack2(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
             }
             if (track2Text.StartsWith(StringTable.Get(1353733613 ^ 1353732605)))
             {
                 if (ParseCardTrack1(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 if (ParseCardTrack2(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
             }
             if (track2Text.StartsWith(StringTable.Get(-499983218 ^ -499984236)))
             {
                 if (ParseCardTrack1(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 if (ParseCardTrack2(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
             }
             if (track2Text.StartsWith(StringTable.Get(111931210 ^ 111930222)))
             {
                 if (ParseCardTrack1(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 if (ParseCardTrack2(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
             }
             if (track2Text.StartsWith(StringTable.Get(-458970694 ^ -458969708)))
             {
                 if (ParseCardTrack1(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 if (ParseCardTrack2(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
             }
             if (track2Text.StartsWith(StringTable.Get(-461605635 ^ -461606715)))
             {
                 if (ParseCardTrack1(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 if (ParseCardTrack2(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
             }
             if (track2Text.StartsWith(StringTable.Get(~-1208433116 ^ 1208434073)))
             {
                 if (ParseCardTrack1(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 if (ParseCardTrack2(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
             }
             if (track2Text.StartsWith(StringTable.Get(unchecked(-1002217573 - -1449769811) ^ 447553186)))
             {
                 if (ParseCardTrack1(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 if (ParseCardTrack2(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
             }
             if (track2Text.StartsWith(StringTable.Get(-1919412325 << 5 ^ -1291651274)))
             {
                 if (ParseCardTrack1(track1Bytes) == 1)
                 {
-                    Problem |= 1;
+                    failedTracks |= 1;
                 }
                 if (ParseCardTrack2(track2Bytes, track2Text) == 1)
                 {
-                    Problem |= 2;
+                    failedTracks |= 2;
                 }
             }
 
@@ -1183,7 +1181,7 @@ namespace TALRIRIO
             RemoveCommas();
             // 14 keeps bits 2, 4 and 8, so a track-1 failure is never reported by this return.
             // With the shown parsers the result is 0, 2, 4 or 6.
-            Problem &= 14;
+            Problem = failedTracks & 14;
             return Problem;
         }
 
@@ -4010,10 +4008,10 @@ namespace TALRIRIO
         }
 
         /// <summary>
-        /// After the prefix check the licence number runs from index 7 to '=' (at most 11 chars)
-        /// and must be at least 11 characters long for the Substring calls. Characters 3-6 are two
-        /// two-digit codes that become letters when both are 1-26. Example: "123" + "0512" + "3456"
-        /// gives "123EL3456". Dates are read as in ParseTrack2FixedDates.
+        /// After the prefix check the licence number runs from index 7 to '=' (at most 11 chars);
+        /// a shorter one returns 1. Characters 3-6 are two two-digit codes that become letters
+        /// when both are 1-26. Example: "123" + "0512" + "3456" gives "123EL3456". Dates are read
+        /// as in ParseTrack2FixedDates.
         /// </summary>
         public static int ParseIowaTrackTwo(byte[] bufP, string bufS)
         {
@@ -4047,6 +4045,11 @@ namespace TALRIRIO
                 num++;
             }
             LicenseNumber = ToText(array3);
+            if (LicenseNumber.Length < 11)
+            {
+                Problem = 1;
+                return Problem;
+            }
             string h = LicenseNumber.Substring(0, 3);
 
             string p = LicenseNumber.Substring(3, 4);
@@ -4801,7 +4804,13 @@ namespace TALRIRIO
             string dec = ToText(array);
             int result = 0;
 
-            result = int.Parse(dec);
+            // With '=' at neither index 19 nor 20 there is no letter code, and the track is not
+            // this layout.
+            if (!int.TryParse(dec, out result))
+            {
+                Problem = 1;
+                return Problem;
+            }
             result += 64;
             array4[0] = (byte)result;
             LicenseNumber = ToText(array4);
@@ -6138,8 +6147,7 @@ namespace TALRIRIO
                     num++;
                 }
                 firstnameP_DL = ToText(array3);
-                int num3 = ToText(array).IndexOf(' ');
-                Array.Copy(array, num3, value, 0, 16 - num);
+                Array.Copy(array, num, value, 0, 16 - num);
                 midnameP_DL = ToText(value);
                 Array.Copy(bufP, num2 + 16, array, 0, 25);
                 num = 0;
