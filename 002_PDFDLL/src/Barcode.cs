@@ -2282,11 +2282,7 @@ namespace PDFDLL
                 int start = text.IndexOf(Bootstrap.StringTable.Get(1850790212 ^ 1850791124));
                 start = start + 6;
                 int end = text.IndexOf(lineEnd, start);
-                if (end == -1) /* no line end: the field runs to the end of the text */
-                {
-                    end = text.Length;
-                }
-                Array.Copy(data, start, lastBytes, 0, Math.Clamp(end - start, 0, lastBytes.Length));
+                CopyToLineEnd(data, text, start, end, lastBytes);
                 Last_DL = ToTrimmedString(lastBytes);
             }
             else
@@ -2302,11 +2298,7 @@ namespace PDFDLL
                 int start = text.IndexOf(Bootstrap.StringTable.Get(1850790212 ^ 1850791140));
                 start = start + 6;
                 int end = text.IndexOf(lineEnd, start);
-                if (end == -1) /* no line end: the field runs to the end of the text */
-                {
-                    end = text.Length;
-                }
-                Array.Copy(data, start, firstBytes, 0, Math.Clamp(end - start, 0, firstBytes.Length));
+                CopyToLineEnd(data, text, start, end, firstBytes);
                 First_DL = ToTrimmedString(firstBytes);
             }
             else
@@ -2321,11 +2313,7 @@ namespace PDFDLL
             {
                 heightStart = heightStart + 3;
                 int end = text.IndexOf(lineEnd, heightStart);
-                if (end == -1) /* no line end: the field runs to the end of the text */
-                {
-                    end = text.Length;
-                }
-                Array.Copy(data, heightStart, heightBytes, 0, Math.Clamp(end - heightStart, 0, heightBytes.Length));
+                CopyToLineEnd(data, text, heightStart, end, heightBytes);
                 Height_DL = ToTrimmedString(heightBytes);
             }
             else
@@ -2339,11 +2327,7 @@ namespace PDFDLL
             {
                 eyeStart = eyeStart + 4;
                 int end = text.IndexOf(lineEnd, eyeStart);
-                if (end == -1) /* no line end: the field runs to the end of the text */
-                {
-                    end = text.Length;
-                }
-                Array.Copy(data, eyeStart, eyeBytes, 0, Math.Clamp(end - eyeStart, 0, eyeBytes.Length));
+                CopyToLineEnd(data, text, eyeStart, end, eyeBytes);
                 Eye_DL = ToTrimmedString(eyeBytes);
             }
             else
@@ -2402,11 +2386,7 @@ namespace PDFDLL
             {
                 int start = found + 6;
                 int end = text.IndexOf(lineEnd, start);
-                if (end == -1) /* no line end: the field runs to the end of the text */
-                {
-                    end = text.Length;
-                }
-                Array.Copy(data, start, expBuffer, 0, Math.Clamp(end - start, 0, expBuffer.Length));
+                CopyToLineEnd(data, text, start, end, expBuffer);
                 if (expBuffer[0] == 0x20)
                 {
                     expBuffer[0] = expBuffer[1];
@@ -2435,11 +2415,7 @@ namespace PDFDLL
             {
                 int start = found + 4;
                 int end = text.IndexOf(lineEnd, start);
-                if (end == -1) /* no line end: the field runs to the end of the text */
-                {
-                    end = text.Length;
-                }
-                Array.Copy(data, start, dobBuffer, 0, Math.Clamp(end - start, 0, dobBuffer.Length));
+                CopyToLineEnd(data, text, start, end, dobBuffer);
                 if (dobBuffer[0] == 0x20)
                 {
                     dobBuffer[0] = dobBuffer[1];
@@ -2467,11 +2443,7 @@ namespace PDFDLL
             {
                 int start = found + 6;
                 int end = text.IndexOf(lineEnd, start);
-                if (end == -1) /* no line end: the field runs to the end of the text */
-                {
-                    end = text.Length;
-                }
-                Array.Copy(data, start, dlBytes, 0, Math.Clamp(end - start, 0, dlBytes.Length));
+                CopyToLineEnd(data, text, start, end, dlBytes);
                 if (dlBytes[0] == 0x20)
                 {
                     dlBytes[0] = dlBytes[1];
@@ -4598,6 +4570,15 @@ namespace PDFDLL
                 result = result + (char)data[i];
             }
             return (result);
+        }
+
+        private static void CopyToLineEnd(byte[] data, string text, int start, int end, byte[] target)
+        {
+            if (end == -1) /* no line end: the field runs to the end of the text */
+            {
+                end = text.Length;
+            }
+            Array.Copy(data, start, target, 0, Math.Clamp(end - start, 0, target.Length));
         }
 
         private static byte[] ToBytes(string text)
