@@ -141,10 +141,10 @@ namespace TALRIRIO
         {
             // A -1 from the divider is returned before any field is cleared, so every public field
             // still holds the previous swipe's values.
-            int num = MagBuffer.Divider.Divide3(bufM_b);
-            if (num == -1)
+            int divideResult = MagBuffer.Divider.Divide3(bufM_b);
+            if (divideResult == -1)
             {
-                return num;
+                return divideResult;
             }
             // The tracks come from the divider's static properties. The three strings are taken
             // before any parser runs, so changes ParseTrack1Tabbed makes to the byte array do not
@@ -6350,51 +6350,49 @@ namespace TALRIRIO
         }
 
         // Expands a two digit year into four digits
-        private static int ExpandYear(byte[] byteRawZip, byte[] byteNewZip)
+        private static int ExpandYear(byte[] byteRawYear, byte[] byteNewYear)
         {
             // Widens a two-digit year to four digits. A leading '9' gives 19xx and a leading '0'
             // to '8' gives 20xx, so "95" becomes "1995", "27" becomes "2027" and "85" becomes
             // "2085". Any other first byte returns 1 and writes nothing. The second digit is
-            // copied unchecked. Five bytes are written, so byteNewZip needs a length of at least
+            // copied unchecked. Five bytes are written, so byteNewYear needs a length of at least
             // 5.
-            int num = 0;
-            int num2 = 0;
-            if (byteRawZip[0] == 57)
+            int pos = 0;
+            if (byteRawYear[0] == 57)
             {
-                byteNewZip[num2++] = 49;
-                byteNewZip[num2++] = 57;
-                byteNewZip[num2++] = byteRawZip[0];
-                byteNewZip[num2++] = byteRawZip[1];
-                byteNewZip[num2] = Terminator;
-                return num;
+                byteNewYear[pos++] = 49;
+                byteNewYear[pos++] = 57;
+                byteNewYear[pos++] = byteRawYear[0];
+                byteNewYear[pos++] = byteRawYear[1];
+                byteNewYear[pos] = Terminator;
+                return 0;
             }
-            if (byteRawZip[0] < 57 && byteRawZip[0] >= 48)
+            if (byteRawYear[0] < 57 && byteRawYear[0] >= 48)
             {
-                byteNewZip[num2++] = 50;
-                byteNewZip[num2++] = 48;
-                byteNewZip[num2++] = byteRawZip[0];
-                byteNewZip[num2++] = byteRawZip[1];
-                byteNewZip[num2] = Terminator;
-                return num;
+                byteNewYear[pos++] = 50;
+                byteNewYear[pos++] = 48;
+                byteNewYear[pos++] = byteRawYear[0];
+                byteNewYear[pos++] = byteRawYear[1];
+                byteNewYear[pos] = Terminator;
+                return 0;
             }
-            num = 1;
-            return num;
+            return 1;
         }
 
         // Appends the last day of the given month
-        private static int LastDayOfMonth(byte[] byteRawDay, byte[] byteNewDay)
+        private static int LastDayOfMonth(byte[] byteRawMonth, byte[] byteNewDay)
         {
             // Writes the two month digits, the last day of that month and a zero into byteNewDay.
             // "04" gives "0430". February always gives "0228"; the year is never consulted.
             // int.Parse throws on text that is not a number, and nothing in this class catches it.
             // A month of 0 or above 12 returns 1 with bytes 0, 1 and 4 written and bytes 2 and 3
-            // left as they were. byteRawDay must hold a zero at index 2 so that ToText reads
+            // left as they were. byteRawMonth must hold a zero at index 2 so that ToText reads
             // exactly two digits.
-            int num = 0;
-            int num2 = int.Parse(ToText(byteRawDay));
-            byteNewDay[0] = byteRawDay[0];
-            byteNewDay[1] = byteRawDay[1];
-            switch (num2)
+            int result = 0;
+            int month = int.Parse(ToText(byteRawMonth));
+            byteNewDay[0] = byteRawMonth[0];
+            byteNewDay[1] = byteRawMonth[1];
+            switch (month)
             {
                 case 1:
                     byteNewDay[2] = 51;
@@ -6447,11 +6445,11 @@ namespace TALRIRIO
                 // Month out of range. Callers return straight away on 1 and do not use the partly
                 // written bytes.
                 default:
-                    num = 1;
+                    result = 1;
                     break;
             }
             byteNewDay[4] = Terminator;
-            return num;
+            return result;
         }
 
         // Splits a name into first, middle, last and title.
@@ -6772,29 +6770,29 @@ namespace TALRIRIO
         }
 
         // Converts a zero-terminated single byte array to a string
-        private static string ToText(byte[] tmpStr99)
+        private static string ToText(byte[] data)
         {
             // Each byte becomes the char with the same code, with no decoding, and the result ends
             // at the first zero byte. An array with no zero converts in full, which is why
             // fixed-size fields filled to the last byte still come out complete.
             string text = "";
-            for (int i = 0; i < tmpStr99.Length; i++)
+            for (int i = 0; i < data.Length; i++)
             {
-                if (tmpStr99[i] == 0)
+                if (data[i] == 0)
                 {
                     break;
                 }
-                text += ((char)tmpStr99[i]).ToString();
+                text += (char)data[i];
             }
             return text;
         }
 
         // Converts a string to a single byte array
-        private static byte[] ToBytes(string xmldata)
+        private static byte[] ToBytes(string text)
         {
             // ASCII encoding: any char above 127 is replaced with '?'. The only caller passes the
             // digits of a year, so the result has one byte per digit.
-            return new ASCIIEncoding().GetBytes(xmldata);
+            return new ASCIIEncoding().GetBytes(text);
         }
     }
 }
