@@ -6453,320 +6453,318 @@ namespace TALRIRIO
         }
 
         // Splits a name into first, middle, last and title.
-        // bFlag 0 and 2: last name first; bFlag 1: first name first
-        private static int ParseName(byte[] byteCmp, int bFlag, char cDel)
+        // order 0 and 2: last name first; order 1: first name first
+        private static int ParseName(byte[] name, int order, char delimiter)
         {
-            // Splits the name in byteCmp into at most four parts and assigns them by bFlag. A part
-            // ends at cDel and also at any space, whatever cDel is, so "DOE$JOHN A" with '$' gives
-            // three parts. bFlag 0 puts part 0 in last name, part 1 in first name and part 2 in
+            // Splits name into at most four parts and assigns them by order. A part ends at
+            // delimiter and also at any space, whatever delimiter is, so "DOE$JOHN A" with '$'
+            // gives three parts. order 0 puts part 0 in last name, part 1 in first name and part 2 in
             // middle name; with four parts it puts part 1 in title, part 2 in first name and part
-            // 3 in middle name. bFlag 2 maps parts 0 to 3 to last, first, middle and title. bFlag
+            // 3 in middle name. order 2 maps parts 0 to 3 to last, first, middle and title. order
             // 1 puts part 0 in first name; with two parts part 1 is the last name, with three
             // parts it is middle then last, and with four parts title comes last. On success it
             // writes all four fields and returns 0. It returns 1 and leaves the fields alone when
-            // byteCmp is longer than 40, when part 0 is empty, when there is only one part, or
+            // name is longer than 40, when part 0 is empty, when there is only one part, or
             // when a part the branch needs is empty.
-            byte[] array = new byte[20];
-            byte[] array2 = new byte[20];
-            byte[] array3 = new byte[20];
-            byte[] array4 = new byte[10];
+            byte[] firstName = new byte[20];
+            byte[] middleName = new byte[20];
+            byte[] lastName = new byte[20];
+            byte[] title = new byte[10];
             // Each row is one part of 25 bytes: 24 characters and the zero. A part longer than
             // that indexes past its row and throws. The copies below take only 20 bytes for first,
             // middle and last name and 10 for the title, so a 22-character part comes out cut to
             // 20.
-            byte[,] array5 = new byte[4, 25];
-            int num = 0;
-            int num2 = 1;
-            int num3 = 0;
-            int num4 = 0;
-            array5[0, 0] = Terminator;
-            array5[1, 0] = Terminator;
-            array5[2, 0] = Terminator;
-            array5[3, 0] = Terminator;
-            if (byteCmp.Length > 40)
+            byte[,] parts = new byte[4, 25];
+            int index = 0;
+            int partStart = 0;
+            parts[0, 0] = Terminator;
+            parts[1, 0] = Terminator;
+            parts[2, 0] = Terminator;
+            parts[3, 0] = Terminator;
+            if (name.Length > 40)
             {
-                return num2;
+                return 1;
             }
-            num = 0;
-            num4 = 0;
-            string dec = ToText(byteCmp);
+            index = 0;
+            partStart = 0;
+            string text = ToText(name);
             // The bound is <= and not <, so the zero after the text is copied into the current
-            // part and ends it. This relies on byteCmp holding a byte at dec.Length, which is true
+            // part and ends it. This relies on name holding a byte at text.Length, which is true
             // when the text ends inside the array.
-            for (int i = 0; i <= dec.Length; i++)
+            for (int i = 0; i <= text.Length; i++)
             {
-                if (byteCmp[i] != cDel && byteCmp[i] != 32)
+                if (name[i] != delimiter && name[i] != 32)
                 {
-                    array5[num, i - num4] = byteCmp[i];
+                    parts[index, i - partStart] = name[i];
                 }
-                else if (byteCmp[i] == cDel && byteCmp[i + 1] == cDel)
+                else if (name[i] == delimiter && name[i + 1] == delimiter)
                 {
-                    array5[num, i - num4] = Terminator;
+                    parts[index, i - partStart] = Terminator;
                 }
-                else if (byteCmp[i] == cDel || byteCmp[i] == 32)
+                else if (name[i] == delimiter || name[i] == 32)
                 {
-                    if (byteCmp[i + 1] != cDel)
+                    if (name[i + 1] != delimiter)
                     {
-                        array5[num, i - num4] = Terminator;
-                        num++;
+                        parts[index, i - partStart] = Terminator;
+                        index++;
                         // This branch is only reached on a delimiter or a space, so once the
                         // fourth part is closed the loop always stops. Text after the fourth part
                         // is dropped: "A B C D E" keeps A, B, C and D.
-                        if (num >= 4 & (byteCmp[i + 1] == cDel || byteCmp[i + 1] == 32))
+                        if (index >= 4 & (name[i + 1] == delimiter || name[i + 1] == 32))
                         {
                             break;
                         }
 
-                        if (num >= 4 & (byteCmp[i] == cDel || byteCmp[i] == 32))
+                        if (index >= 4 & (name[i] == delimiter || name[i] == 32))
                         {
                             break;
                         }
                         
-                        if (num >= 4)
+                        if (index >= 4)
                         {
-                            return num2;
+                            return 1;
                         }
-                        // num4 is the index in byteCmp where the next part starts, so i - num4 is
-                        // the column inside that part's row.
-                        num4 = i + 1;
+                        // partStart is the index in name where the next part starts, so i - partStart
+                        // is the column inside that part's row.
+                        partStart = i + 1;
                     }
                 }
             }
 
-            if (bFlag == 0)
+            if (order == 0)
             {
-                if (array5[0, 0] == Terminator)
+                if (parts[0, 0] == Terminator)
                 {
-                    array3[0] = Terminator;
-                    return num2;
+                    lastName[0] = Terminator;
+                    return 1;
                 }
-                for (num = 0; num < array3.Length; num++)
+                for (index = 0; index < lastName.Length; index++)
                 {
-                    array3[num] = array5[0, num];
+                    lastName[index] = parts[0, index];
                 }
 
-                if (array5[2, 0] == Terminator)
+                if (parts[2, 0] == Terminator)
                 {
-                    if (array5[1, 0] != Terminator)
+                    if (parts[1, 0] != Terminator)
                     {
-                        for (num = 0; num < array.Length; num++)
+                        for (index = 0; index < firstName.Length; index++)
                         {
-                            array[num] = array5[1, num];
+                            firstName[index] = parts[1, index];
                         }
-                        array2[0] = Terminator;
-                        array4[0] = Terminator;
-                        firstnameP_DL = ToText(array);
-                        midnameP_DL = ToText(array2);
-                        lastnameP_DL = ToText(array3);
-                        titleP_DL = ToText(array4);
+                        middleName[0] = Terminator;
+                        title[0] = Terminator;
+                        firstnameP_DL = ToText(firstName);
+                        midnameP_DL = ToText(middleName);
+                        lastnameP_DL = ToText(lastName);
+                        titleP_DL = ToText(title);
                         return 0;
                     }
-                    return num2;
+                    return 1;
                 }
-                if (array5[3, 0] == Terminator)
+                if (parts[3, 0] == Terminator)
                 {
-                    if (array5[1, 0] != Terminator && array5[2, 0] != Terminator)
+                    if (parts[1, 0] != Terminator && parts[2, 0] != Terminator)
                     {
-                        for (num = 0; num < array.Length; num++)
+                        for (index = 0; index < firstName.Length; index++)
                         {
-                            array[num] = array5[1, num];
+                            firstName[index] = parts[1, index];
                         }
-                        for (num = 0; num < array2.Length; num++)
+                        for (index = 0; index < middleName.Length; index++)
                         {
-                            array2[num] = array5[2, num];
+                            middleName[index] = parts[2, index];
                         }
-                        array4[0] = Terminator;
-                        firstnameP_DL = ToText(array);
-                        midnameP_DL = ToText(array2);
-                        lastnameP_DL = ToText(array3);
-                        titleP_DL = ToText(array4);
+                        title[0] = Terminator;
+                        firstnameP_DL = ToText(firstName);
+                        midnameP_DL = ToText(middleName);
+                        lastnameP_DL = ToText(lastName);
+                        titleP_DL = ToText(title);
                         return 0;
                     }
-                    return num2;
+                    return 1;
                 }
-                // Four parts with bFlag 0 are read as last, title, first, middle: "DOE$JR$JOHN$A"
+                // Four parts with order 0 are read as last, title, first, middle: "DOE$JR$JOHN$A"
                 // gives last DOE, title JR, first JOHN, middle A.
-                if (array5[1, 0] != Terminator && array5[2, 0] != Terminator && array5[3, 0] != Terminator)
+                if (parts[1, 0] != Terminator && parts[2, 0] != Terminator && parts[3, 0] != Terminator)
                 {
-                    for (num = 0; num < array4.Length; num++)
+                    for (index = 0; index < title.Length; index++)
                     {
-                        array4[num] = array5[1, num];
+                        title[index] = parts[1, index];
                     }
-                    for (num = 0; num < array.Length; num++)
+                    for (index = 0; index < firstName.Length; index++)
                     {
-                        array[num] = array5[2, num];
+                        firstName[index] = parts[2, index];
                     }
-                    for (num = 0; num < array2.Length; num++)
+                    for (index = 0; index < middleName.Length; index++)
                     {
-                        array2[num] = array5[3, num];
+                        middleName[index] = parts[3, index];
                     }
 
-                    firstnameP_DL = ToText(array);
-                    midnameP_DL = ToText(array2);
-                    lastnameP_DL = ToText(array3);
-                    titleP_DL = ToText(array4);
+                    firstnameP_DL = ToText(firstName);
+                    midnameP_DL = ToText(middleName);
+                    lastnameP_DL = ToText(lastName);
+                    titleP_DL = ToText(title);
                     return 0;
                 }
-                return num2;
+                return 1;
             }
-            if (bFlag == 1)
+            if (order == 1)
             {
 
-                if (array5[0, 0] == Terminator)
+                if (parts[0, 0] == Terminator)
                 {
-                    array[0] = Terminator;
-                    return num2;
+                    firstName[0] = Terminator;
+                    return 1;
                 }
-                for (num = 0; num < array.Length; num++)
+                for (index = 0; index < firstName.Length; index++)
                 {
-                    array[num] = array5[0, num];
+                    firstName[index] = parts[0, index];
                 }
-                if (array5[2, 0] == Terminator)
+                if (parts[2, 0] == Terminator)
                 {
-                    if(array5[1, 0] != Terminator)
+                    if(parts[1, 0] != Terminator)
                     {
-                        for (num = 0; num < array3.Length; num++)
+                        for (index = 0; index < lastName.Length; index++)
                         {
-                            array3[num] = array5[1, num];
+                            lastName[index] = parts[1, index];
                         }
-                        array2[0] = Terminator;
-                        array4[0] = Terminator;
-                        firstnameP_DL = ToText(array);
-                        midnameP_DL = ToText(array2);
-                        lastnameP_DL = ToText(array3);
-                        titleP_DL = ToText(array4);
+                        middleName[0] = Terminator;
+                        title[0] = Terminator;
+                        firstnameP_DL = ToText(firstName);
+                        midnameP_DL = ToText(middleName);
+                        lastnameP_DL = ToText(lastName);
+                        titleP_DL = ToText(title);
                         return 0;
                     }
-                    return num2;
+                    return 1;
                 }
-                if (array5[3, 0] == Terminator)
+                if (parts[3, 0] == Terminator)
                 {
-                    if (array5[1, 0] != Terminator && array5[2, 0] != Terminator)
+                    if (parts[1, 0] != Terminator && parts[2, 0] != Terminator)
                     {
-                        for (num = 0; num < array2.Length; num++)
+                        for (index = 0; index < middleName.Length; index++)
                         {
-                            array2[num] = array5[1, num];
+                            middleName[index] = parts[1, index];
                         }
-                        for (num = 0; num < array3.Length; num++)
+                        for (index = 0; index < lastName.Length; index++)
                         {
-                            array3[num] = array5[2, num];
+                            lastName[index] = parts[2, index];
                         }
-                        array4[0] = Terminator;
-                        firstnameP_DL = ToText(array);
-                        midnameP_DL = ToText(array2);
-                        lastnameP_DL = ToText(array3);
-                        titleP_DL = ToText(array4);
+                        title[0] = Terminator;
+                        firstnameP_DL = ToText(firstName);
+                        midnameP_DL = ToText(middleName);
+                        lastnameP_DL = ToText(lastName);
+                        titleP_DL = ToText(title);
                         return 0;
                     }
-                    return num2;
+                    return 1;
                 }
-                // Four parts with bFlag 1 are read as first, middle, last, title: "JOHN A DOE JR"
+                // Four parts with order 1 are read as first, middle, last, title: "JOHN A DOE JR"
                 // gives first JOHN, middle A, last DOE, title JR.
-                if (array5[1, 0] != Terminator && array5[2, 0] != Terminator && array5[3, 0] != Terminator)
+                if (parts[1, 0] != Terminator && parts[2, 0] != Terminator && parts[3, 0] != Terminator)
                 {
-                    for (num = 0; num < array2.Length; num++)
+                    for (index = 0; index < middleName.Length; index++)
                     {
-                        array2[num] = array5[1, num];
+                        middleName[index] = parts[1, index];
                     }
-                    for (num = 0; num < array3.Length; num++)
+                    for (index = 0; index < lastName.Length; index++)
                     {
-                        array3[num] = array5[2, num];
+                        lastName[index] = parts[2, index];
                     }
-                    for (num = 0; num < array4.Length; num++)
+                    for (index = 0; index < title.Length; index++)
                     {
-                        array4[num] = array5[3, num];
+                        title[index] = parts[3, index];
                     }
-                    firstnameP_DL = ToText(array);
-                    midnameP_DL = ToText(array2);
-                    lastnameP_DL = ToText(array3);
-                    titleP_DL = ToText(array4);
+                    firstnameP_DL = ToText(firstName);
+                    midnameP_DL = ToText(middleName);
+                    lastnameP_DL = ToText(lastName);
+                    titleP_DL = ToText(title);
                     return 0;
                 }
-                return num2;
+                return 1;
             }
-            else if (bFlag == 2)
+            else if (order == 2)
             {
-                if (array5[0, 0] == Terminator)
+                if (parts[0, 0] == Terminator)
                 {
-                    array3[0] = Terminator;
-                    return num2;
+                    lastName[0] = Terminator;
+                    return 1;
                 }
-                for (num = 0; num < array3.Length; num++)
+                for (index = 0; index < lastName.Length; index++)
                 {
-                    array3[num] = array5[0, num];
+                    lastName[index] = parts[0, index];
                 }
-                if (array5[2, 0] == Terminator)
+                if (parts[2, 0] == Terminator)
                 {
-                    if (array5[1, 0] != Terminator)
+                    if (parts[1, 0] != Terminator)
                     {
-                        for (num = 0; num < array.Length; num++)
+                        for (index = 0; index < firstName.Length; index++)
                         {
-                            array[num] = array5[1, num];
+                            firstName[index] = parts[1, index];
                         }
-                        array2[0] = Terminator;
-                        array4[0] = Terminator;
-                        firstnameP_DL = ToText(array);
-                        midnameP_DL = ToText(array2);
-                        lastnameP_DL = ToText(array3);
-                        titleP_DL = ToText(array4);
+                        middleName[0] = Terminator;
+                        title[0] = Terminator;
+                        firstnameP_DL = ToText(firstName);
+                        midnameP_DL = ToText(middleName);
+                        lastnameP_DL = ToText(lastName);
+                        titleP_DL = ToText(title);
                         return 0;
                     }
-                    return num2;
+                    return 1;
                 }
-                if (array5[3, 0] == Terminator)
+                if (parts[3, 0] == Terminator)
                 {
-                    if (array5[1, 0] != Terminator && array5[2, 0] != Terminator)
+                    if (parts[1, 0] != Terminator && parts[2, 0] != Terminator)
                     {
-                        for (num = 0; num < array.Length; num++)
+                        for (index = 0; index < firstName.Length; index++)
                         {
-                            array[num] = array5[1, num];
+                            firstName[index] = parts[1, index];
                         }
-                        for (num = 0; num < array2.Length; num++)
+                        for (index = 0; index < middleName.Length; index++)
                         {
-                            array2[num] = array5[2, num];
+                            middleName[index] = parts[2, index];
                         }
-                        array4[0] = Terminator;
-                        firstnameP_DL = ToText(array);
-                        midnameP_DL = ToText(array2);
-                        lastnameP_DL = ToText(array3);
-                        titleP_DL = ToText(array4);
+                        title[0] = Terminator;
+                        firstnameP_DL = ToText(firstName);
+                        midnameP_DL = ToText(middleName);
+                        lastnameP_DL = ToText(lastName);
+                        titleP_DL = ToText(title);
                         return 0;
                     }
-                    return num2;
+                    return 1;
                 }
-                // Four parts with bFlag 2 are read as last, first, middle, title: "DOE$JOHN$A$JR".
-                if (array5[1, 0] != Terminator && array5[2, 0] != Terminator && array5[3, 0] != Terminator)
+                // Four parts with order 2 are read as last, first, middle, title: "DOE$JOHN$A$JR".
+                if (parts[1, 0] != Terminator && parts[2, 0] != Terminator && parts[3, 0] != Terminator)
                 {
-                    for (num = 0; num < array.Length; num++)
+                    for (index = 0; index < firstName.Length; index++)
                     {
-                        array[num] = array5[1, num];
+                        firstName[index] = parts[1, index];
                     }
-                    for (num = 0; num < array2.Length; num++)
+                    for (index = 0; index < middleName.Length; index++)
                     {
-                        array2[num] = array5[2, num];
+                        middleName[index] = parts[2, index];
                     }
-                    for (num = 0; num < array4.Length; num++)
+                    for (index = 0; index < title.Length; index++)
                     {
-                        array4[num] = array5[3, num];
+                        title[index] = parts[3, index];
                     }
-                    firstnameP_DL = ToText(array);
-                    midnameP_DL = ToText(array2);
-                    lastnameP_DL = ToText(array3);
-                    titleP_DL = ToText(array4);
+                    firstnameP_DL = ToText(firstName);
+                    midnameP_DL = ToText(middleName);
+                    lastnameP_DL = ToText(lastName);
+                    titleP_DL = ToText(title);
                     return 0;
                 }
-                return num2;
+                return 1;
             }
-            else if (bFlag == 3)
+            else if (order == 3)
             {
-                return num2;
+                return 1;
             }
-            // Only reached for a bFlag outside 0 to 3. It writes four empty fields and returns 0.
-            firstnameP_DL = ToText(array);
-            midnameP_DL = ToText(array2);
-            lastnameP_DL = ToText(array3);
-            titleP_DL = ToText(array4);
-            return num3;
+            // Only reached for an order outside 0 to 3. It writes four empty fields and returns 0.
+            firstnameP_DL = ToText(firstName);
+            midnameP_DL = ToText(middleName);
+            lastnameP_DL = ToText(lastName);
+            titleP_DL = ToText(title);
+            return 0;
         }
 
         // Converts a zero-terminated single byte array to a string
