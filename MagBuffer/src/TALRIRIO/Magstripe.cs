@@ -1221,11 +1221,11 @@ namespace TALRIRIO
             // most 34). Example: "%ZZSPRINGFIELD^DOE$JOHN$A^12$MAIN ST^?" gives state "ZZ", city
             // "SPRINGFIELD", address "12 MAIN ST" and last DOE, first JOHN, middle A.
             Problem = 0;
-            int num = 0;
-            int num2 = 0;
-            byte[] array = new byte[36];
-            byte[] array2 = new byte[35];
-            byte[] array3 = new byte[14];
+            int nameStart = 0;
+            int pos = 0;
+            byte[] name = new byte[36];
+            byte[] address = new byte[35];
+            byte[] city = new byte[14];
             // State
             stateP_DL = ToText(new byte[]
             {
@@ -1234,122 +1234,122 @@ namespace TALRIRIO
                 0
             });
             // City
-            num2 = 3;
-            while (num2 < 16)
+            pos = 3;
+            while (pos < 16)
             {
-                if (bufP[num2] == 94)
+                if (bufP[pos] == 94)
                 {
-                    array3[num2 - 3] = 0;
+                    city[pos - 3] = Terminator;
                     break;
                 }
-                array3[num2 - 3] = bufP[num2];
-                num2++;
+                city[pos - 3] = bufP[pos];
+                pos++;
             }
             // When a '^' ends the city, step past it. If 13 characters fill the city with no '^',
-            // num2 stays at 16 and nothing is skipped.
-            if (num2 < 16)
+            // pos stays at 16 and nothing is skipped.
+            if (pos < 16)
             {
-                num2++;
+                pos++;
             }
             else
             {
-                array3[num2 - 3] = Terminator;
+                city[pos - 3] = Terminator;
             }
-            cityP_DL = ToText(array3);
-            num = num2;
-            byte b = 35;
+            cityP_DL = ToText(city);
+            nameStart = pos;
+            byte nameLength = 35;
             // A '^' where the name should start is skipped. The window shrinks to 34 so that it
             // still ends at the same buffer index.
-            if (bufP[num] == 94)
+            if (bufP[nameStart] == 94)
             {
-                num++;
-                b -= 1;
+                nameStart++;
+                nameLength -= 1;
             }
             // Name
-            num2 = num;
-            while (num2 < num + (int)b)
+            pos = nameStart;
+            while (pos < nameStart + nameLength)
             {
-                if (bufP[num2] == 94)
+                if (bufP[pos] == 94)
                 {
-                    array[num2 - num] = Terminator;
+                    name[pos - nameStart] = Terminator;
                     break;
                 }
-                array[num2 - num] = bufP[num2];
-                num2++;
+                name[pos - nameStart] = bufP[pos];
+                pos++;
             }
             // After a '^' the address starts one byte later. A name that fills the whole window
             // gets its terminator at index 35 and the address starts right after it.
-            if (num2 < num + 35)
+            if (pos < nameStart + 35)
             {
-                num2++;
+                pos++;
             }
             else
             {
-                array[num2 - num] = Terminator;
+                name[pos - nameStart] = Terminator;
             }
-            int num3 = num2;
+            int addressStart = pos;
 
             // Address
-            num2 = num3;
-            while (num2 < num3 + 34)
+            pos = addressStart;
+            while (pos < addressStart + 34)
             {
-                if (bufP[num2] == 94 || bufP[num2] == '?')
+                if (bufP[pos] == 94 || bufP[pos] == '?')
                 {
-                    array2[num2 - num3] = Terminator;
+                    address[pos - addressStart] = Terminator;
                     break;
                 }
                 // A '$' inside the address becomes a space. A '$' followed by '^' or a space ends
                 // the address: "12$MAIN ST$^" gives "12 MAIN ST".
-                if (bufP[num2] == '$')
+                if (bufP[pos] == '$')
                 {
-                    if (bufP[num2 + 1] == 94 || bufP[num2 + 1] == 32)
+                    if (bufP[pos + 1] == 94 || bufP[pos + 1] == 32)
                     {
-                        array2[num2 - num3] = Terminator;
+                        address[pos - addressStart] = Terminator;
                         break;
                     }
-                    array2[num2 - num3] = 32;
+                    address[pos - addressStart] = 32;
                 }
                 else
                 {
-                    array2[num2 - num3] = bufP[num2];
+                    address[pos - addressStart] = bufP[pos];
                 }
-                num2++;
+                pos++;
             }
             // An address that fills all 34 bytes is ended at index 34, which is the last slot of
             // the 35-byte array.
-            if (num2 == num3 + 34)
+            if (pos == addressStart + 34)
             {
-                array2[num2 - num3] = Terminator;
+                address[pos - addressStart] = Terminator;
             }
-            addrP_DL = ToText(array2);
+            addrP_DL = ToText(address);
 
             // Name now parse name
-            bool flag = false;
-            num2 = 0;
+            bool hasDollar = false;
+            pos = 0;
             // A '$' anywhere before the end of the name selects '$' as the delimiter. Without one
             // the name is split on spaces only.
-            while (num2 < 35)
+            while (pos < 35)
             {
-                if (array[num2] == 36)
+                if (name[pos] == 36)
                 {
-                    flag = true;
+                    hasDollar = true;
                     break;
                 }
-                if (array[num2] == Terminator)
+                if (name[pos] == Terminator)
                 {
                     break;
                 }
-                num2++;
+                pos++;
             }
-            if (flag)
+            if (hasDollar)
             {
                 // Assume name is LAST$FIRST
-                Problem = ParseName(array, 0, '$');
+                Problem = ParseName(name, 0, '$');
             }
             else
             {
                 // Assume name is LAST FIRST
-                Problem = ParseName(array, 0, ' ');
+                Problem = ParseName(name, 0, ' ');
             }
             return Problem;
         }
@@ -1362,91 +1362,91 @@ namespace TALRIRIO
             // birth and MMDD of birth. Example "=2712" + "1985" + "0314" gives expiry "20271214",
             // birth year "1985" and BirthMonthDay "0314".
             Problem = 0;
-            int num = 0;
-            byte[] array = new byte[30];
-            byte[] array2 = new byte[10];
-            byte[] array3 = new byte[10];
-            byte[] array4 = new byte[15];
-            byte[] array5 = new byte[9];
-            byte[] array6 = new byte[5];
-            byte[] array7 = new byte[5];
+            int pos = 0;
+            byte[] copy = new byte[30];
+            byte[] twoDigits = new byte[10];
+            byte[] expanded = new byte[10];
+            byte[] licence = new byte[15];
+            byte[] expiry = new byte[9];
+            byte[] birthYear = new byte[5];
+            byte[] birthMonthDay = new byte[5];
             // Now lets double check the DL parsing
             if (!bufS.StartsWith(StringTable.Get(-713089160 ^ -713090276)))
             {
                 Problem = 1;
                 return Problem;
             }
-            Array.Copy(bufP, 0, array, 0, 25);
-            num = 7;
-            while (num < 21)
+            Array.Copy(bufP, 0, copy, 0, 25);
+            pos = 7;
+            while (pos < 21)
             {
-                if (array[num] != 61)
+                if (copy[pos] != 61)
                 {
-                    array4[num - 7] = array[num];
+                    licence[pos - 7] = copy[pos];
                 }
-                if (array[num] == 61)
+                if (copy[pos] == 61)
                 {
-                    array4[num - 7] = 0;
+                    licence[pos - 7] = Terminator;
                     break;
                 }
-                num++;
+                pos++;
             }
-            LicenseNumber = ToText(array4);
+            LicenseNumber = ToText(licence);
             // The dates are located by the first '=' in the text, so bufS must contain '=' and the
             // 13 bytes after it must lie inside bufP.
-            int num2 = bufS.IndexOf('=');
-            Array.Copy(bufP, num2, array, 0, 13);
-            array2[0] = array[1];
-            array2[1] = array[2];
-            array2[2] = Terminator;
-            Problem = ExpandYear(array2, array3);
+            int equalsPos = bufS.IndexOf('=');
+            Array.Copy(bufP, equalsPos, copy, 0, 13);
+            twoDigits[0] = copy[1];
+            twoDigits[1] = copy[2];
+            twoDigits[2] = Terminator;
+            Problem = ExpandYear(twoDigits, expanded);
             if (Problem == 1)
             {
                 return Problem;
             }
-            array5[0] = array3[0];
-            array5[1] = array3[1];
-            array5[2] = array3[2];
-            array5[3] = array3[3];
-            array2[0] = array[3];
-            array2[1] = array[4];
-            array2[2] = Terminator;
+            expiry[0] = expanded[0];
+            expiry[1] = expanded[1];
+            expiry[2] = expanded[2];
+            expiry[3] = expanded[3];
+            twoDigits[0] = copy[3];
+            twoDigits[1] = copy[4];
+            twoDigits[2] = Terminator;
             // The day digits from this call are overwritten by the birth day below. The call still
             // returns 1 for a month outside 1-12.
-            Problem = LastDayOfMonth(array2, array3);
+            Problem = LastDayOfMonth(twoDigits, expanded);
             if (Problem == 1)
             {
                 return Problem;
             }
-            array5[4] = array3[0];
-            array5[5] = array3[1];
-            array5[6] = array3[2];
-            array5[7] = array3[3];
-            array5[8] = 0;
-            array6[0] = array[5];
-            array6[1] = array[6];
-            array6[2] = array[7];
-            array6[3] = array[8];
-            array6[4] = 0;
-            array7[0] = array[9];
-            array7[1] = array[10];
-            array7[2] = array[11];
-            array7[3] = array[12];
-            array7[4] = 0;
+            expiry[4] = expanded[0];
+            expiry[5] = expanded[1];
+            expiry[6] = expanded[2];
+            expiry[7] = expanded[3];
+            expiry[8] = Terminator;
+            birthYear[0] = copy[5];
+            birthYear[1] = copy[6];
+            birthYear[2] = copy[7];
+            birthYear[3] = copy[8];
+            birthYear[4] = Terminator;
+            birthMonthDay[0] = copy[9];
+            birthMonthDay[1] = copy[10];
+            birthMonthDay[2] = copy[11];
+            birthMonthDay[3] = copy[12];
+            birthMonthDay[4] = Terminator;
             // A birth month starting with '9' takes its month from the expiry month: "9914" with
             // expiry month 12 becomes "1214". The day digits are not changed.
-            if (array7[0] == '9')
+            if (birthMonthDay[0] == '9')
             {
-                array7[0] = array[3];
-                array7[1] = array[4];
+                birthMonthDay[0] = copy[3];
+                birthMonthDay[1] = copy[4];
             }
             // The expiry day is the birth day, not the month's last day: expiry YY 27, MM 12 and
             // birth day 14 give "20271214".
-            array5[6] = array7[2];
-            array5[7] = array7[3];
-            expP_DL = ToText(array5);
-            BirthMonthDay = ToText(array7);
-            dobyearP_DL = ToText(array6);
+            expiry[6] = birthMonthDay[2];
+            expiry[7] = birthMonthDay[3];
+            expP_DL = ToText(expiry);
+            BirthMonthDay = ToText(birthMonthDay);
+            dobyearP_DL = ToText(birthYear);
             return Problem;
         }
 
@@ -1773,42 +1773,42 @@ namespace TALRIRIO
             // field is taken only when its first byte is printable (33-125). All fields are
             // trimmed at the end, so space padding inside the fixed widths is removed.
             Problem = 0;
-            byte[] array = new byte[11];
-            byte[] array2 = new byte[3];
-            byte[] array3 = new byte[11];
-            byte[] array4 = new byte[5];
-            byte[] array5 = new byte[2];
-            byte[] array6 = new byte[4];
-            byte[] array7 = new byte[4];
-            byte[] array8 = new byte[4];
-            byte[] array9 = new byte[4];
+            byte[] zip = new byte[11];
+            byte[] licenceClass = new byte[3];
+            byte[] restrictions = new byte[11];
+            byte[] endorsements = new byte[5];
+            byte[] sex = new byte[2];
+            byte[] height = new byte[4];
+            byte[] weight = new byte[4];
+            byte[] hair = new byte[4];
+            byte[] eyes = new byte[4];
             if (bufP[3] > 32 && bufP[3] < 126)
             {
-                array[0] = bufP[3];
-                array[1] = bufP[4];
-                array[2] = bufP[5];
-                array[3] = bufP[6];
-                array[4] = bufP[7];
-                array[5] = bufP[8];
-                array[6] = bufP[9];
-                array[7] = bufP[10];
-                array[8] = bufP[11];
-                array[9] = bufP[12];
-                array[10] = Terminator;
+                zip[0] = bufP[3];
+                zip[1] = bufP[4];
+                zip[2] = bufP[5];
+                zip[3] = bufP[6];
+                zip[4] = bufP[7];
+                zip[5] = bufP[8];
+                zip[6] = bufP[9];
+                zip[7] = bufP[10];
+                zip[8] = bufP[11];
+                zip[9] = bufP[12];
+                zip[10] = Terminator;
             }
             else
             {
-                array[0] = Terminator;
-                array[1] = Terminator;
-                array[2] = Terminator;
-                array[3] = Terminator;
-                array[4] = Terminator;
-                array[5] = Terminator;
-                array[6] = Terminator;
-                array[7] = Terminator;
-                array[8] = Terminator;
-                array[9] = Terminator;
-                array[10] = Terminator;
+                zip[0] = Terminator;
+                zip[1] = Terminator;
+                zip[2] = Terminator;
+                zip[3] = Terminator;
+                zip[4] = Terminator;
+                zip[5] = Terminator;
+                zip[6] = Terminator;
+                zip[7] = Terminator;
+                zip[8] = Terminator;
+                zip[9] = Terminator;
+                zip[10] = Terminator;
                 Problem = 1;
             }
             // For one state, when the zip at byte 3 was rejected, a nine-character zip is read
@@ -1816,160 +1816,160 @@ namespace TALRIRIO
             // depends on the state already being set by ParseDL's earlier steps.
             if (stateP_DL.Equals(StringTable.Get(-1425196444 ^ -1425196702)) && Problem == 1 && bufP[5] > 32 && bufP[5] < 126)
             {
-                array[0] = bufP[5];
-                array[1] = bufP[6];
-                array[2] = bufP[7];
-                array[3] = bufP[8];
-                array[4] = bufP[9];
-                array[5] = bufP[10];
-                array[6] = bufP[11];
-                array[7] = bufP[12];
-                array[8] = bufP[13];
-                array[9] = Terminator;
-                array[10] = Terminator;
+                zip[0] = bufP[5];
+                zip[1] = bufP[6];
+                zip[2] = bufP[7];
+                zip[3] = bufP[8];
+                zip[4] = bufP[9];
+                zip[5] = bufP[10];
+                zip[6] = bufP[11];
+                zip[7] = bufP[12];
+                zip[8] = bufP[13];
+                zip[9] = Terminator;
+                zip[10] = Terminator;
                 Problem = 0;
             }
             if (bufP[14] > 32 && bufP[14] < 126)
             {
-                array2[0] = bufP[14];
-                array2[1] = bufP[15];
-                array2[2] = Terminator;
+                licenceClass[0] = bufP[14];
+                licenceClass[1] = bufP[15];
+                licenceClass[2] = Terminator;
             }
             else
             {
-                array2[0] = Terminator;
-                array2[1] = Terminator;
-                array2[2] = Terminator;
+                licenceClass[0] = Terminator;
+                licenceClass[1] = Terminator;
+                licenceClass[2] = Terminator;
             }
             if (bufP[16] > 32 && bufP[16] < 126)
             {
-                array3[0] = bufP[16];
-                array3[1] = bufP[17];
-                array3[2] = bufP[18];
-                array3[3] = bufP[19];
-                array3[4] = bufP[20];
-                array3[5] = bufP[21];
-                array3[6] = bufP[22];
-                array3[7] = bufP[23];
-                array3[8] = bufP[24];
-                array3[9] = bufP[25];
-                array3[10] = Terminator;
+                restrictions[0] = bufP[16];
+                restrictions[1] = bufP[17];
+                restrictions[2] = bufP[18];
+                restrictions[3] = bufP[19];
+                restrictions[4] = bufP[20];
+                restrictions[5] = bufP[21];
+                restrictions[6] = bufP[22];
+                restrictions[7] = bufP[23];
+                restrictions[8] = bufP[24];
+                restrictions[9] = bufP[25];
+                restrictions[10] = Terminator;
             }
             else
             {
-                array3[0] = Terminator;
-                array3[1] = Terminator;
-                array3[2] = Terminator;
-                array3[3] = Terminator;
-                array3[4] = Terminator;
-                array3[5] = Terminator;
-                array3[6] = Terminator;
-                array3[7] = Terminator;
-                array3[8] = Terminator;
-                array3[9] = Terminator;
-                array3[10] = Terminator;
+                restrictions[0] = Terminator;
+                restrictions[1] = Terminator;
+                restrictions[2] = Terminator;
+                restrictions[3] = Terminator;
+                restrictions[4] = Terminator;
+                restrictions[5] = Terminator;
+                restrictions[6] = Terminator;
+                restrictions[7] = Terminator;
+                restrictions[8] = Terminator;
+                restrictions[9] = Terminator;
+                restrictions[10] = Terminator;
             }
             if (bufP[26] > 32 && bufP[26] < 126)
             {
-                array4[0] = bufP[26];
-                array4[1] = bufP[27];
-                array4[2] = bufP[28];
-                array4[3] = bufP[29];
-                array4[4] = Terminator;
+                endorsements[0] = bufP[26];
+                endorsements[1] = bufP[27];
+                endorsements[2] = bufP[28];
+                endorsements[3] = bufP[29];
+                endorsements[4] = Terminator;
             }
             else
             {
-                array4[0] = Terminator;
-                array4[1] = Terminator;
-                array4[2] = Terminator;
-                array4[3] = Terminator;
-                array4[4] = Terminator;
+                endorsements[0] = Terminator;
+                endorsements[1] = Terminator;
+                endorsements[2] = Terminator;
+                endorsements[3] = Terminator;
+                endorsements[4] = Terminator;
             }
             // Same sex rule as the other track-3 parsers. A failure here sets Problem to 1 even
             // when the zip was fine.
             if (bufP[30] == 77 || bufP[30] == 70)
             {
-                array5[0] = bufP[30];
+                sex[0] = bufP[30];
             }
             else if (bufP[30] == 49)
             {
-                array5[0] = 77;
+                sex[0] = 77;
             }
             else if (bufP[30] == 50)
             {
-                array5[0] = 70;
+                sex[0] = 70;
             }
             else
             {
-                array5[0] = Terminator;
+                sex[0] = Terminator;
                 Problem = 1;
             }
-            array5[1] = Terminator;
+            sex[1] = Terminator;
             if (bufP[31] > 32 && bufP[31] < 126)
             {
-                array6[0] = bufP[31];
-                array6[1] = bufP[32];
-                array6[2] = bufP[33];
-                array6[3] = Terminator;
+                height[0] = bufP[31];
+                height[1] = bufP[32];
+                height[2] = bufP[33];
+                height[3] = Terminator;
             }
             else
             {
-                array6[0] = Terminator;
-                array6[1] = Terminator;
-                array6[2] = Terminator;
-                array6[3] = Terminator;
+                height[0] = Terminator;
+                height[1] = Terminator;
+                height[2] = Terminator;
+                height[3] = Terminator;
             }
             if (bufP[34] > 32 && bufP[34] < 126)
             {
-                array7[0] = bufP[34];
-                array7[1] = bufP[35];
-                array7[2] = bufP[36];
-                array7[3] = Terminator;
+                weight[0] = bufP[34];
+                weight[1] = bufP[35];
+                weight[2] = bufP[36];
+                weight[3] = Terminator;
             }
             else
             {
-                array7[0] = Terminator;
-                array7[1] = Terminator;
-                array7[2] = Terminator;
-                array7[3] = Terminator;
+                weight[0] = Terminator;
+                weight[1] = Terminator;
+                weight[2] = Terminator;
+                weight[3] = Terminator;
             }
             if (bufP[37] > 32 && bufP[37] < 126)
             {
-                array8[0] = bufP[37];
-                array8[1] = bufP[38];
-                array8[2] = bufP[39];
-                array8[3] = Terminator;
+                hair[0] = bufP[37];
+                hair[1] = bufP[38];
+                hair[2] = bufP[39];
+                hair[3] = Terminator;
             }
             else
             {
-                array8[0] = Terminator;
-                array8[1] = Terminator;
-                array8[2] = Terminator;
-                array8[3] = Terminator;
+                hair[0] = Terminator;
+                hair[1] = Terminator;
+                hair[2] = Terminator;
+                hair[3] = Terminator;
             }
             if (bufP[40] > 32 && bufP[40] < 126)
             {
-                array9[0] = bufP[40];
-                array9[1] = bufP[41];
-                array9[2] = bufP[42];
-                array9[3] = Terminator;
+                eyes[0] = bufP[40];
+                eyes[1] = bufP[41];
+                eyes[2] = bufP[42];
+                eyes[3] = Terminator;
             }
             else
             {
-                array9[0] = Terminator;
-                array9[1] = Terminator;
-                array9[2] = Terminator;
-                array9[3] = Terminator;
+                eyes[0] = Terminator;
+                eyes[1] = Terminator;
+                eyes[2] = Terminator;
+                eyes[3] = Terminator;
             }
-            zipP_DL = ToText(array);
-            ClassP_DL = ToText(array2);
-            EndorsementsP_DL = ToText(array4);
-            RestrictionsP_DL = ToText(array3);
-            Sex = ToText(array5);
-            HeightP_DL = ToText(array6);
-            WeightP_DL = ToText(array7);
-            HairP_DL = ToText(array8);
-            EyeColor = ToText(array9);
+            zipP_DL = ToText(zip);
+            ClassP_DL = ToText(licenceClass);
+            EndorsementsP_DL = ToText(endorsements);
+            RestrictionsP_DL = ToText(restrictions);
+            Sex = ToText(sex);
+            HeightP_DL = ToText(height);
+            WeightP_DL = ToText(weight);
+            HairP_DL = ToText(hair);
+            EyeColor = ToText(eyes);
             zipP_DL = zipP_DL.Trim();
             ClassP_DL = ClassP_DL.Trim();
             EndorsementsP_DL = EndorsementsP_DL.Trim();
