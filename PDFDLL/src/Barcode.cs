@@ -1023,7 +1023,7 @@ namespace PDFDLL
                 int end = text.IndexOf(separator, start);
                 if (end == -1)
                 {
-                    end = text.IndexOf((char)13, start);
+                    end = text.IndexOf('\r', start);
                 }
                 int length = end - start;
                 if (length > countryBytes.Length)
@@ -1156,7 +1156,7 @@ namespace PDFDLL
                 int end = text.IndexOf(separator, start);
                 if (end == -1)
                 {
-                    end = text.IndexOf((char)13, start);
+                    end = text.IndexOf('\r', start);
                 }
                 int length = end - start;
                 if (length > issueDateBytes.Length)
@@ -1658,7 +1658,7 @@ namespace PDFDLL
                 int end = text.IndexOf(separator, start);
                 if (end == -1)
                 {
-                    end = text.IndexOf((char)13, start);
+                    end = text.IndexOf('\r', start);
                 }
                 int length = end - start;
                 if (length > dobBuffer.Length)
@@ -2270,7 +2270,7 @@ namespace PDFDLL
         {
             Problem = 0;
             int found = 0;
-            char lineEnd = (char)13;
+            char lineEnd = '\r';
             byte[] lastBytes = new byte[20];
             byte[] firstBytes = new byte[15];
             State_DL = Bootstrap.StringTable.Get(unchecked(-(-541342990)) ^ 541343150);
@@ -2489,10 +2489,10 @@ namespace PDFDLL
             nameBuffer[i - 10] = NullTerminator;
 
             string name = ToTrimmedString(nameBuffer);
-            int found = name.IndexOf((char)32);
+            int found = name.IndexOf(' ');
             if (found != -1)
             {
-                i = name.IndexOf((char)32, found + 2);
+                i = name.IndexOf(' ', found + 2);
                 if ((i != -1) && (i < (name.Length - 1)))
                 {
                     nameBuffer[i] = (byte)',';
@@ -2843,7 +2843,7 @@ namespace PDFDLL
                 return Problem;
             }
 
-            found = text.IndexOf((char)94); /* first '^' */
+            found = text.IndexOf('^');
             if (found > 15)
             {
                 found = 15;
@@ -2942,7 +2942,7 @@ namespace PDFDLL
             if (found != -1)
             {
                 found = found + 6;
-                int equalsPos = text.IndexOf((char)61);
+                int equalsPos = text.IndexOf('=');
                 Array.Copy(data, found, dlBytes, 0, (equalsPos - found));
                 fieldText = ToTrimmedString(dlBytes);
                 fieldLength = fieldText.Length;
@@ -3115,7 +3115,7 @@ namespace PDFDLL
                 return Problem;
             }
 
-            found = text.IndexOf((char)94); /* first '^' */
+            found = text.IndexOf('^');
             if (found > 15)
             {
                 found = 15;
@@ -3273,7 +3273,7 @@ namespace PDFDLL
             if (found != -1)
             {
                 found = found + 6;
-                equalsPos = text.IndexOf((char)61);
+                equalsPos = text.IndexOf('=');
                 Array.Copy(data, found, dlBytes, 0, (equalsPos - found));
                 Dl_DL = ToTrimmedString(dlBytes);
             }
@@ -3545,20 +3545,20 @@ namespace PDFDLL
                 }
             }
 
-            nameSeparator = (char)32;
+            nameSeparator = ' ';
             if ((hasDollar == true) && (hasComma == false) && (hasAt == false))
             {
-                nameSeparator = (char)0x24;
+                nameSeparator = '$';
             }
             else if ((hasDollar == false) && (hasComma == true) && (hasAt == false))
             {
-                nameSeparator = (char)0x2c;
+                nameSeparator = ',';
             }
             else if ((hasDollar == false) && (hasComma == false))
             {
                 if (hasAt == true)
                 {
-                    nameSeparator = (char)0x40;
+                    nameSeparator = '@';
                 }
             }
 

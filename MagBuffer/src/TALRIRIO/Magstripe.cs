@@ -2044,7 +2044,7 @@ namespace TALRIRIO
                 b -= 1;
             }
             num2 = num;
-            while (num2 < num + (int)b)
+            while (num2 < num + b)
             {
                 if (bufP[num2] == 94)
                 {
@@ -2829,7 +2829,7 @@ namespace TALRIRIO
                 b -= 1;
             }
             num = num2;
-            while (num < num2 + (int)b)
+            while (num < num2 + b)
             {
                 if (bufP[num] != 94)
                 {
@@ -3227,7 +3227,7 @@ namespace TALRIRIO
                 b -= 1; 
             }
             num = num2;
-            while (num < num2 + (int)b)
+            while (num < num2 + b)
             {
                 if (bufP[num] != 94)
                 {
