@@ -97,8 +97,8 @@ namespace PDFDLL
 
             Array.Clear(dataBuffer, 0, dataBuffer.Length);
             int payloadLength = Math.Min(buf1_x.Length - 30, dataBuffer.Length);
-            byte[] buf2_x = new byte[payloadLength];
-            Array.Copy(buf1_x, 30, buf2_x, 0, payloadLength);
+            byte[] payload = new byte[payloadLength];
+            Array.Copy(buf1_x, 30, payload, 0, payloadLength);
 
             Array.Clear(nameBuffer, 0, nameBuffer.Length);
             Array.Clear(dobBuffer, 0, dobBuffer.Length);
@@ -159,37 +159,37 @@ namespace PDFDLL
                 }
             }
 
-            rawText = new System.Text.ASCIIEncoding().GetString(buf2_x, 0, buf2_x.Length);
+            rawText = new System.Text.ASCIIEncoding().GetString(payload, 0, payload.Length);
             byte[] aamvaHeaderBytes = { 0xe7, 0x4a, 0x6c, 0x57, 0x1f, 0x55, 0x65, 0xde };
             string aamvaHeader = new System.Text.ASCIIEncoding().GetString(aamvaHeaderBytes, 0, aamvaHeaderBytes.Length);
             byte[] ansiHeaderBytes = { 0x40, 0x0A, 0x1C, 0x0D, 0x41, 0x4E, 0x53, 0x49, 0x20, 0x36, 0x33, 0x36, 0x30, 0x33, 0x35 };
             string ansiHeader = new System.Text.ASCIIEncoding().GetString(ansiHeaderBytes, 0, ansiHeaderBytes.Length);
-            bool AAMVA_StrngPropr = rawText.StartsWith(aamvaHeader);
-            bool ANSI_StrngPropr = rawText.StartsWith(ansiHeader);
-            if (ANSI_StrngPropr && rawText.IndexOf(Bootstrap.StringTable.Get(352295495 ^ 352295495)) == -1)
+            bool isAamva = rawText.StartsWith(aamvaHeader);
+            bool isAnsi = rawText.StartsWith(ansiHeader);
+            if (isAnsi && rawText.IndexOf(Bootstrap.StringTable.Get(352295495 ^ 352295495)) == -1)
             {
-                ANSI_StrngPropr = false;
+                isAnsi = false;
             }
-            if (ANSI_StrngPropr)
+            if (isAnsi)
             {
-                rawText = ToRawString(buf2_x);
+                rawText = ToRawString(payload);
                 int textLength = rawText.Length;
-                Array.Resize(ref buf2_x, textLength);
-                dataBuffer = TranslateAnsi(buf2_x);
-                rawText = ToText(dataBuffer, buf2_x.Length);
+                Array.Resize(ref payload, textLength);
+                dataBuffer = TranslateAnsi(payload);
+                rawText = ToText(dataBuffer, payload.Length);
             }
-            if (AAMVA_StrngPropr)
+            if (isAamva)
             {
-                dataBuffer = DecryptAamva(buf2_x);
-                rawText = ToText(dataBuffer, buf2_x.Length);
+                dataBuffer = DecryptAamva(payload);
+                rawText = ToText(dataBuffer, payload.Length);
             }
 
-            if (!(AAMVA_StrngPropr) && !(ANSI_StrngPropr))
+            if (!(isAamva) && !(isAnsi))
             {
                 i = 0;
-                for (; i < buf2_x.Length; i++)
+                for (; i < payload.Length; i++)
                 {
-                    dataBuffer[i] = buf2_x[i];
+                    dataBuffer[i] = payload[i];
                     if (dataBuffer[i] == NullTerminator)
                     {
                         dataBuffer[i] = 0x20;
