@@ -5995,35 +5995,35 @@ namespace TALRIRIO
             // "^DOE/JOHN^" gives last "DOE" and first "JOHN". A missing '^' or '/' returns 1 with
             // the names left empty.
             Problem = 0;
-            byte[] array = new byte[45];
-            byte[] array2 = new byte[30];
-            int num = 0;
-            int num2 = 0;
-            byte[] array3 = new byte[20];
-            byte[] array4 = new byte[20];
-            num = ToText(bufP).IndexOf('^');
-            if (num == -1)
+            byte[] name = new byte[45];
+            byte[] afterSlash = new byte[30];
+            int pos = 0;
+            int secondCaret = 0;
+            byte[] firstName = new byte[20];
+            byte[] lastName = new byte[20];
+            pos = ToText(bufP).IndexOf('^');
+            if (pos == -1)
             {
                 Problem = 1;
                 return Problem;
             }
-            Array.Copy(bufP, num + 1, array, 0, 40);
-            string dec = ToText(array);
-            num = dec.IndexOf('/');
-            if (num == -1)
+            Array.Copy(bufP, pos + 1, name, 0, 40);
+            string text = ToText(name);
+            pos = text.IndexOf('/');
+            if (pos == -1)
             {
                 Problem = 1;
                 return Problem;
             }
             // The second '^' is looked up in the 40 bytes after the first one. The '/' must come
             // before it.
-            num2 = dec.IndexOf('^');
-            Array.Copy(array, 0, array4, 0, num);
-            Array.Copy(array, num + 1, array2, 0, num2 - num);
-            int num3 = ToText(array2).IndexOf('^');
-            Array.Copy(array2, 0, array3, 0, num3);
-            firstname_CC = ToText(array3);
-            lastname_CC = ToText(array4);
+            secondCaret = text.IndexOf('^');
+            Array.Copy(name, 0, lastName, 0, pos);
+            Array.Copy(name, pos + 1, afterSlash, 0, secondCaret - pos);
+            int firstNameEnd = ToText(afterSlash).IndexOf('^');
+            Array.Copy(afterSlash, 0, firstName, 0, firstNameEnd);
+            firstname_CC = ToText(firstName);
+            lastname_CC = ToText(lastName);
             return Problem;
         }
 
@@ -6034,44 +6034,44 @@ namespace TALRIRIO
             // to '=', so a longer number is cut at 16 digits. The four characters after '=' are
             // YYMM, kept as two digits each: "=2712" gives year "27" and month "12".
             Problem = 0;
-            int num = 0;
-            byte[] array = new byte[30];
-            byte[] array2 = new byte[17];
-            byte[] array3 = new byte[4];
-            byte[] array4 = new byte[3];
-            byte[] array5 = new byte[3];
+            int pos = 0;
+            byte[] copy = new byte[30];
+            byte[] cardNumber = new byte[17];
+            byte[] yearMonth = new byte[4];
+            byte[] year = new byte[3];
+            byte[] month = new byte[3];
             // Now lets double check the card parsing
             if (!bufS.StartsWith(StringTable.Get(-1442743233 ^ -796105016 ^ 2056068755)))
             {
                 Problem = 1;
                 return Problem;
             }
-            Array.Copy(bufP, 0, array, 0, 25);
-            num = 1;
-            while (num < 17)
+            Array.Copy(bufP, 0, copy, 0, 25);
+            pos = 1;
+            while (pos < 17)
             {
-                if (array[num] != 61)
+                if (copy[pos] != 61)
                 {
-                    array2[num - 1] = array[num];
+                    cardNumber[pos - 1] = copy[pos];
                 }
-                if (array[num] == 61)
+                if (copy[pos] == 61)
                 {
-                    array2[num - 1] = 0;
+                    cardNumber[pos - 1] = Terminator;
                     break;
                 }
-                num++;
+                pos++;
             }
-            CardNumber = ToText(array2);
-            int num2 = bufS.IndexOf('=');
-            Array.Copy(bufP, num2 + 1, array3, 0, 4);
-            array4[0] = array3[0];
-            array4[1] = array3[1];
-            array4[2] = 0;
-            array5[0] = array3[2];
-            array5[1] = array3[3];
-            array5[2] = 0;
-            CardExpiryYear = ToText(array4);
-            EXPMM_CC = ToText(array5);
+            CardNumber = ToText(cardNumber);
+            int equalsPos = bufS.IndexOf('=');
+            Array.Copy(bufP, equalsPos + 1, yearMonth, 0, 4);
+            year[0] = yearMonth[0];
+            year[1] = yearMonth[1];
+            year[2] = Terminator;
+            month[0] = yearMonth[2];
+            month[1] = yearMonth[3];
+            month[2] = Terminator;
+            CardExpiryYear = ToText(year);
+            EXPMM_CC = ToText(month);
             return Problem;
         }
 
